@@ -1,0 +1,11 @@
+namespace Doozy.Engine.UI
+{
+    /// <summary>
+    /// Whether a single click is handled instantly or delayed.
+    /// </summary>
+    public enum SingleClickMode
+    {
+        Instant,
+        Delayed
+    }
+}

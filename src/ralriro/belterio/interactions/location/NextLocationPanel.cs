@@ -1,0 +1,8 @@
+using ralriro.belterio.db;
+using ralriro.belterio.managers;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace ralriro.belterio.interactions.location
+{
+}

@@ -1,0 +1,31 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace ralriro.belterio.login
+{
+    public class CharacterNamingPanel : MonoBehaviour
+    {
+        [SerializeField] private TMP_InputField nameField;
+        [SerializeField] private Button confirmButton;
+
+        private void Update()
+        {
+            confirmButton.interactable = isCharacterNameValid;
+            
+            // Enter confirms only while the name is valid.
+            if(confirmButton.interactable)
+            {
+                if(Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+                {
+                    confirmButton.onClick.Invoke();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 2 to 12 characters inclusive; which characters they are is not checked.
+        /// </summary>
+        bool isCharacterNameValid => nameField.text.Length >= 2 && nameField.text.Length <= 12; 
+    }
+}
