@@ -10,6 +10,7 @@ namespace UnityEngine
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
+        public Vector2 size => new Vector2(width, height);
         public float xMin { get => x; set { float m = xMax; x = value; width = m - value; } }
         public float yMin { get => y; set { float m = yMax; y = value; height = m - value; } }
         public float xMax { get => x + width; set => width = value - x; }
