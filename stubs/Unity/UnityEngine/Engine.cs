@@ -41,6 +41,7 @@ namespace UnityEngine
             frameUpdate = null;
             Time.Reset();
             SceneManager.Reset();
+            Input.Reset();
             onReset?.Invoke();
         }
 

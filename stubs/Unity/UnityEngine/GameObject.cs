@@ -48,8 +48,7 @@ namespace UnityEngine
         {
             if (type == typeof(RectTransform)) return transform is RectTransform ? transform : transform.ReplaceWithRect();
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             return AddComponentInternal(type, true);
         }
 
