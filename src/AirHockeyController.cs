@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
-using ralriro.belterio.managers.SignalControl;
+using static ralriro.belterio.managers.SignalControl;
 
 
 [RequireComponent(typeof(AudioSource))]
@@ -226,7 +226,7 @@ public class AirHockeyController : MonoBehaviour
     /// </summary>
     public bool SetAIDifficulty(DifficultyLevel _name)
     {
-        AISetting setting = AIDifficulty.GetDifficultySetting(_name);     
+        DifficultySetting setting = AIDifficulty.GetDifficultySetting(_name);     
 
         if (setting == null)
         {

@@ -35,7 +35,7 @@ public static class ExerciseSceneLoader
     static GameSettingsSO gameSettings;
 
     //From server address
-    private static string serverPath => ServerControl.HamiltonURL + "/assets";
+    private static string serverPath => ServerControl.QuasavelURL + "/assets";
     private static string AccessToken => ServerControl.AccessToken;
     #endregion
 

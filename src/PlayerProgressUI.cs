@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ralriro.belterio.account;
 using ralriro.belterio.db;
 using ralriro.belterio.managers;
 using ralriro.belterio.player;

@@ -84,9 +84,9 @@ public class PlayroomFunctions : MonoBehaviour
         }
 
         if (DragableObjects.Count <= 0) {
-            foreach (var drag in DragableObjects)
+            foreach (var dragObject in DragableObjects)
             {
-                drag.btn.interactable = false;
+                dragObject.btn.interactable = false;
             }
             UIUtilities.instance.OnGameCompleted();
         }

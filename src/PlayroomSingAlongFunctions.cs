@@ -83,9 +83,9 @@ public class PlayroomSingAlongFunctions : MonoBehaviour
         }
 
         if (DragableObjects.Count <= 0) {
-            foreach (var drag in DragableObjects)
+            foreach (var dragObject in DragableObjects)
             {
-                drag.btn.interactable = false;
+                dragObject.btn.interactable = false;
             }
             AudioManager.instance.SetThemeVolume(0.7f, 5);
             UIUtilities.instance.OnGameCompleted();

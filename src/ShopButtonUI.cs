@@ -1,4 +1,3 @@
-using ralriro.belterio.account;
 using ralriro.belterio.db;
 using ralriro.belterio.managers;
 using TMPro;

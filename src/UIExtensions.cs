@@ -32,7 +32,7 @@ public static class UIExtensions
 
     }
 
-    public static void AssignSpriteToImage(Image img, Sprite spr)
+    public static void AssignSpriteToImage(this Image img, Sprite spr)
     {
         img.sprite = spr;
         img.SetNativeSize();
@@ -42,7 +42,7 @@ public static class UIExtensions
     /// sizeScaler multiplies per axis after the native size is set: a 200x100 sprite with (0.5, 2)
     /// gives 100x200.
     /// </summary>
-    public static void AssignSpriteToImage(Image img, Sprite spr, Vector2 sizeScaler)
+    public static void AssignSpriteToImage(this Image img, Sprite spr, Vector2 sizeScaler)
     {
         img.sprite = spr;
         img.SetNativeSize();

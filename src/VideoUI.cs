@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Linq;
+using ralriro.belterio.db;
 using ralriro.belterio.managers;
 using ralriro.belterio.player;
 using TMPro;

@@ -1,11 +1,9 @@
 using DG.Tweening;
 using System.Linq;
-using ralriro.belterio.interactions.conditions;
 using ralriro.belterio.interactions.objects;
 using ralriro.belterio.managers;
-using ralriro.belterio.managers.SignalControl;
+using static ralriro.belterio.managers.SignalControl;
 using ralriro.belterio.player;
-using ralriro.belterio.puzzles.primitives.instructions;
 using ralriro.belterio.utils;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ralriro.belterio.characters.npc.types;
 using UnityEngine;
 using UnityEngine.AI;
 

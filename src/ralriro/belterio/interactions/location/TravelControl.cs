@@ -1,4 +1,3 @@
-using ralriro.belterio.collectibles;
 using ralriro.belterio.db;
 using ralriro.belterio.managers;
 using ralriro.belterio.ui;
