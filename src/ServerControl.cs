@@ -19,7 +19,7 @@ public class ServerControl : MonoBehaviour
     public static string BaseDomain { get; private set; }
     public static string BaseURL => BaseDomain + "/api";
 
-    public static string QuasavelURL => "https://academy-portal.example/api";
+    public static string QuasavelURL => GameSettingsManager.GameSettings.quasavelURL;
     
     public static string ClientScriptingSymbol { get; private set; }
 

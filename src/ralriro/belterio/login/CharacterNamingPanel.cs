@@ -1,3 +1,4 @@
+using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +9,21 @@ namespace ralriro.belterio.login
     {
         [SerializeField] private TMP_InputField nameField;
         [SerializeField] private Button confirmButton;
+
+        /// <summary>
+        /// Shows the panel; confirming stores the typed name as SaveLoadManager.PlayerName, hides the panel and calls back.
+        /// </summary>
+        public void SpawnAndInitialize(Action onConfirmed)
+        {
+            confirmButton.onClick.RemoveAllListeners();
+            confirmButton.onClick.AddListener(() =>
+            {
+                SaveLoadManager.PlayerName = nameField.text;
+                gameObject.SetActive(false);
+                onConfirmed();
+            });
+            gameObject.SetActive(true);
+        }
 
         private void Update()
         {
