@@ -1,0 +1,5 @@
+// Stand-in for the namespace Opsive.UltimateCharacterController.Character: only imported, nothing used (GAPS §4); this internal marker makes the namespace exist.
+namespace Opsive.UltimateCharacterController.Character
+{
+    internal static class Namespace { }
+}
