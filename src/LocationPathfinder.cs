@@ -186,7 +186,7 @@ public static class LocationPathFinder
     /// <summary>
     /// Gets the nearest sub-location of the current location, by getting the teleporter closest to the player.
     /// </summary>
-    static SubLocation GetCurrentSubLocation()
+    public static SubLocation GetCurrentSubLocation()
     {
         // No teleporters means the scene has a single area.
         if (LocationsHelper.teleporters.Count == 0) return SubLocation.None;

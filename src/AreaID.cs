@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Identifies a quest area.
+/// </summary>
+[CreateAssetMenu(fileName = "AreaID", menuName = "ScriptableObjects/AreaID")]
+public class AreaID : InteractableTargetID { }
