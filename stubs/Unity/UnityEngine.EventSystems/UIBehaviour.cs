@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.EventSystems.UIBehaviour: the base of UI components, with overridable life-cycle messages.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void OnDisable() { }
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+}
