@@ -1,26 +1,56 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Base of every test: an empty engine world and a data folder of its own; builds scene objects as a scene would hold them.</summary>
+/// <summary>Base of every test: an empty engine world, the game's static state as at start, and a data folder of its own.</summary>
 public abstract class World : IDisposable
 {
     protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "belterio-tests", Guid.NewGuid().ToString("N"));
+    GameServer.Server server;
 
     protected World()
     {
         Engine.Reset();
+        ResetGameStatics();
         Directory.CreateDirectory(dataPath);
         Application.persistentDataPath = dataPath;
     }
 
     public virtual void Dispose()
     {
+        server?.Stop();
         Engine.Reset();
         try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+
+    /// <summary>Static fields of the game's classes go back to their initial values, as in a new run of the game.</summary>
+    static void ResetGameStatics()
+    {
+        foreach (var type in typeof(ServerControl).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters || type.IsDefined(typeof(CompilerGeneratedAttribute))) continue;
+            foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            type.TypeInitializer?.Invoke(null, null);
+        }
+    }
+
+    /// <summary>Starts the game server stand-in on a free loopback port with its example accounts, and points the client settings at it.</summary>
+    protected GameServer.Server StartServer()
+    {
+        var accounts = Path.Combine(dataPath, "accounts.json");
+        File.Copy(Path.Combine(AppContext.BaseDirectory, "accounts.json"), accounts);
+        server = new GameServer.Server(accounts, dataPath);
+        server.Start(0);
+        var url = "http://127.0.0.1:" + server.Port;
+        Resources.Load<ClientsListSO>("ClientsListSO").clients[0].url = url;
+        Resources.Load<GameSettingsSO>("GameSettings").quasavelURL = url + "/api";
+        return server;
     }
 
     /// <summary>A new object holding a T, under the parent if given; inactive objects are woken when activated.</summary>

@@ -94,6 +94,21 @@ namespace UnityEngine
         }
         internal static int pendingIO;
 
+        /// <summary>Runs frames for the simulated seconds, and on while outside work (HTTP) is pending, giving it real time.</summary>
+        public static void Settle(float seconds = 1f)
+        {
+            float end = Time.unscaledTime + seconds;
+            while (Time.unscaledTime < end)
+            {
+                if (pendingIO > 0)
+                {
+                    System.Threading.Thread.Sleep(1);
+                    end = Math.Max(end, Time.unscaledTime + 0.1f);
+                }
+                Frame();
+            }
+        }
+
         static IEnumerable<MonoBehaviour> Sorted() => behaviours.ToArray().OrderBy(b => Order(b.GetType()));
         static int Order(Type t)
         {
