@@ -16,32 +16,35 @@ public static class Program
         Engine.Settle();
         Console.WriteLine(Help);
         Show();
-        for (string line; !Application.quitRequested && (line = Console.ReadLine()) != null;)
+        for (string line; !Application.quitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit";)
+            if (Execute(line)) Show();
+            else Console.WriteLine(Help);
+    }
+
+    /// <summary>Carries out one typed command, then lets the game and its requests run; false if the command is not understood.</summary>
+    public static bool Execute(string line)
+    {
+        var words = line.Trim().Split(' ', 3);
+        var target = words.Length > 1 ? Find(words[1]) : null;
+        switch (words[0])
         {
-            var words = line.Trim().Split(' ', 3);
-            var target = words.Length > 1 ? Find(words[1]) : null;
-            switch (words[0])
-            {
-                case "quit": return;
-                case "type" when target && target.GetComponent<TMP_InputField>():
-                    target.GetComponent<TMP_InputField>().text = words.Length > 2 ? words[2] : "";
-                    break;
-                case "click" when target && target.GetComponent<IPointerClickHandler>() != null:
-                case "toggle" when target && target.GetComponent<IPointerClickHandler>() != null:
-                    target.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData(EventSystem.current));
-                    break;
-                case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key):
-                    Input.SetKey(key, true);
-                    Engine.Frame();
-                    Input.SetKey(key, false);
-                    break;
-                default:
-                    Console.WriteLine(Help);
-                    continue;
-            }
-            Engine.Settle();
-            Show();
+            case "type" when target && target.GetComponent<TMP_InputField>():
+                target.GetComponent<TMP_InputField>().text = words.Length > 2 ? words[2] : "";
+                break;
+            case "click" when target && target.GetComponent<IPointerClickHandler>() != null:
+            case "toggle" when target && target.GetComponent<IPointerClickHandler>() != null:
+                target.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData(EventSystem.current));
+                break;
+            case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key):
+                Input.SetKey(key, true);
+                Engine.Frame();
+                Input.SetKey(key, false);
+                break;
+            default:
+                return false;
         }
+        Engine.Settle();
+        return true;
     }
 
     /// <summary>An active object by name, else the clickable object beside an active text that reads so (a level's title).</summary>

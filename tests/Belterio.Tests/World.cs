@@ -53,6 +53,11 @@ public abstract class World : IDisposable
         return server;
     }
 
+    /// <summary>Types and clicks as the player would, through the host's commands (type, click, toggle, key).</summary>
+    protected static void Do(string command) => Assert.True(Program.Execute(command), command);
+
+    protected static string TextOf(string name) => GameObject.Find(name).GetComponent<TMPro.TMP_Text>().text;
+
     /// <summary>A new object holding a T, under the parent if given; inactive objects are woken when activated.</summary>
     protected static T Make<T>(string name = null, Component parent = null, bool active = true) where T : Component
     {
