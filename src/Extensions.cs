@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 public static class Extensions
 {
 	#region Array
@@ -17,6 +19,32 @@ public static class Extensions
         array.CopyTo(output, 0);
         output[array.Length] = item;
         return output;
+    }
+
+    #endregion
+
+    #region List
+
+    /// <summary>
+    /// Fisher-Yates in place, drawing with UnityEngine.Random, so Random.InitState repeats the order.
+    /// </summary>
+    public static void Shuffle<T>(this IList<T> list)
+    {
+        for (int i = list.Count - 1; i > 0; i--)
+        {
+            int j = UnityEngine.Random.Range(0, i + 1);
+            (list[i], list[j]) = (list[j], list[i]);
+        }
+    }
+
+    /// <summary>
+    /// Removes and returns element 0; an empty list throws.
+    /// </summary>
+    public static T PopFirstItem<T>(this List<T> list)
+    {
+        T item = list[0];
+        list.RemoveAt(0);
+        return item;
     }
 
     #endregion
