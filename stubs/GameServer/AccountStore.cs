@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer;
 
-/// <summary>A list of {email, password, devMode, subscriptions, token, data}; one lock; each change rewrites the file.</summary>
+/// <summary>A list of {email, password, devMode, subscriptions, token, data, exercises}; one lock; each change rewrites the file.</summary>
 internal class AccountStore(string file)
 {
     private readonly object gate = new();
@@ -32,6 +32,20 @@ internal class AccountStore(string file)
     public string Get(string token) { lock (gate) return Answer(ByToken(token)); }
 
     public void Put(string token, string body) { lock (gate) { ByToken(token)["data"] = Server.ParseObject(body); Save(); } }
+
+    /// <summary>Appends {id, event, rating (finish only), time} to the account's "exercises" list.</summary>
+    public void AddExercise(string token, string exerciseEvent, string body)
+    {
+        lock (gate)
+        {
+            var a = ByToken(token);
+            var o = Server.ParseObject(body);
+            var entry = new JsonObject { ["id"] = (string)o["exerciseID"], ["event"] = exerciseEvent, ["time"] = DateTime.UtcNow.ToString("o") };
+            if (exerciseEvent == "finish") entry["rating"] = (int?)o["rating"] ?? 0;
+            (a["exercises"] ??= new JsonArray()).AsArray().Add(entry);
+            Save();
+        }
+    }
 
     private JsonObject Find(Func<JsonObject, bool> match) => accounts.OfType<JsonObject>().FirstOrDefault(match);
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: sign-in, saved game data and asset files over HTTP, on 127.0.0.1 only.
+// Stand-in for the game's server: sign-in, saved game data, exercise reports and asset files over HTTP, on 127.0.0.1 only.
 using System;
 using System.IO;
 using System.Net;
@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace GameServer;
 
-/// <summary>POST /api/signin, GET and PUT /api/data?access-token=T, GET /api/assets/&lt;file&gt;; on background threads.</summary>
+/// <summary>POST /api/signin, GET and PUT /api/data?access-token=T, POST /api/exercises/start|finish|reload?access-token=T, GET /api/assets/&lt;file&gt;; on background threads.</summary>
 public class Server(string dataFile, string assetsFolder)
 {
     private readonly AccountStore store = new(Path.GetFullPath(dataFile));
@@ -71,6 +71,11 @@ public class Server(string dataFile, string assetsFolder)
         else if (m == "PUT" && path == "/api/data")
         {
             store.Put(token, text);
+            text = "{\"saved\":true}";
+        }
+        else if (m == "POST" && path.StartsWith("/api/exercises/") && path[15..] is "start" or "finish" or "reload")
+        {
+            store.AddExercise(token, path[15..], text);
             text = "{\"saved\":true}";
         }
         else throw new HttpError(404, $"No route for {m} {path}.");

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Token bar of a challenging exercise: each wrong answer loses a token, from the last one. The games
+/// report every mistake, so the bar must start active (its Awake sets instance) even when
+/// MainMenuFunctions then hides it; while hidden the exercise is not challenging and no tokens are
+/// at stake. VictoryPanel awards tokenAmount only for a run without mistakes.
+/// </summary>
+public class ChallengingExercisePanel : MonoBehaviour
+{
+    [SerializeField] private List<Token> tokens;
+
+    public static ChallengingExercisePanel instance;
+
+    public int tokenAmount => gameObject.activeSelf ? tokens.Count : 0;
+
+    public int mistakesAmount { get; private set; }
+
+    public bool hasMistake => mistakesAmount > 0;
+
+    private void Awake()
+    {
+        instance = this;
+    }
+
+    public void RemoveToken()
+    {
+        mistakesAmount++;
+        if (mistakesAmount <= tokens.Count) tokens[tokens.Count - mistakesAmount].ChangeSprite();
+    }
+}
