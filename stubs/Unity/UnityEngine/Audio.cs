@@ -7,9 +7,11 @@ namespace UnityEngine
 
         [field: SerializeField] public AudioClip clip { get; set; }
         [field: SerializeField] public float volume { get; set; } = 1f;
+        [field: SerializeField] public bool loop { get; set; }
         public bool isPlaying => Time.unscaledTime < playingUntil;
 
-        public void Play() => playingUntil = clip ? Time.unscaledTime + clip.length : float.NegativeInfinity;
+        public void Play() => playingUntil = !clip ? float.NegativeInfinity : loop ? float.PositiveInfinity : Time.unscaledTime + clip.length;
+        public void Stop() => playingUntil = float.NegativeInfinity;
         public void PlayOneShot(AudioClip clip)
         {
             if (clip) playingUntil = Mathf.Max(playingUntil, Time.unscaledTime + clip.length);
