@@ -151,6 +151,7 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
+        public void Release() { }
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
