@@ -36,7 +36,7 @@ public static class LoginScene
         var levelButton = Make<LevelButtonUI>("LevelButton", prefabs);
         levelButton.Set("title", Text("Title", levelButton)).Set("image", Make<Image>("Image", levelButton));
         var play = MakeButton("Button", levelButton);
-        levelButton.Set("button", play).Set("buttonText", play.GetComponentInChildren<TextMeshProUGUI>());
+        levelButton.Set("button", play).Set("buttonText", play.GetComponentInChildren<TextMeshProUGUI>(true));
         var menu = Make<LevelMenuUI>("LevelMenu", canvas, false);
         var elements = new List<LevelMenuUI.ButtonElements>();
         foreach (var level in levels) elements.Add(new LevelMenuUI.ButtonElements { Title = level, ServerID = level });
@@ -76,7 +76,7 @@ public static class LoginScene
 
     static Button MakeButton(string name, Component parent)
     {
-        var button = Make<Button>(name, parent);
+        var button = Make<Image>(name, parent).gameObject.AddComponent<Button>();
         Text(name, button);
         return button;
     }

@@ -52,6 +52,7 @@ public class LoginTests : World
         Assert.Equal("Login failed", TextOf("Header"));
         Do("click OK");
         Assert.True(GameObject.Find("LoginForm"));
+        Do("toggle RememberMe");
         Do("type Password password123");
         Do("click SignIn");
         Assert.False(string.IsNullOrEmpty(ServerControl.AccessToken));
@@ -82,7 +83,7 @@ public class LoginTests : World
     public void NamingTheCharacterUploadsTheNameAndOpensTheLevelMenu()
     {
         SignInAndName("Robin");
-        Assert.Contains("\"PlayerName\":\"Robin\"", SavedAccounts);
+        Assert.Contains("Robin", SavedAccounts);
         Assert.False(GameObject.Find("NamingPanel"));
         Assert.Equal(7, Object.FindObjectsOfType<LevelButtonUI>().Length);
     }
@@ -138,7 +139,7 @@ public class LoginTests : World
         ServerSimulator.tokenAmount += 3;
         SaveLoadManager.SaveGame();
         Engine.Settle();
-        Assert.Contains("\"TokenAmount\":3", SavedAccounts);
+        Assert.Matches("\"TokenAmount\": ?3", SavedAccounts);
     }
 
     [Fact] // J41

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -28,17 +30,36 @@ public abstract class World : IDisposable
         try { Directory.Delete(dataPath, true); } catch (IOException) { }
     }
 
-    /// <summary>Static fields of the game's classes go back to their initial values, as in a new run of the game.</summary>
-    static void ResetGameStatics()
+    static readonly List<(FieldInfo field, object value)> initialStatics = TakeInitialStatics();
+
+    /// <summary>The game's static fields as its static constructors leave them.</summary>
+    static List<(FieldInfo, object)> TakeInitialStatics()
     {
+        var statics = new List<(FieldInfo, object)>();
         foreach (var type in typeof(ServerControl).Assembly.GetTypes())
         {
             if (type.ContainsGenericParameters || type.IsDefined(typeof(CompilerGeneratedAttribute))) continue;
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            type.TypeInitializer?.Invoke(null, null);
+                if (!f.IsLiteral && !f.IsInitOnly) statics.Add((f, Fresh(f.GetValue(null))));
         }
+        return statics;
     }
+
+    /// <summary>Static fields of the game's classes go back to their initial values, as in a new run of the game.</summary>
+    static void ResetGameStatics()
+    {
+        foreach (var (field, value) in initialStatics) field.SetValue(null, Fresh(value));
+    }
+
+    /// <summary>A new copy of a collection or of a plain object with a parameterless constructor; other values as they are.</summary>
+    static object Fresh(object value) => value switch
+    {
+        null or string or Delegate or UnityEngine.Object or Type => value,
+        ICollection collection when !(value is Array) => Activator.CreateInstance(value.GetType(), collection),
+        _ when value.GetType().IsClass && value.GetType().GetConstructor(Type.EmptyTypes) != null => Activator.CreateInstance(value.GetType()),
+        _ => value,
+    };
 
     /// <summary>Starts the game server stand-in on a free loopback port with its example accounts, and points the client settings at it.</summary>
     protected GameServer.Server StartServer()

@@ -31,7 +31,8 @@ namespace UnityEngine
         /// <summary>Empties the world: every object, scene, coroutine, tween and input state is dropped, and time restarts at 0.</summary>
         public static void Reset()
         {
-            foreach (var go in gameObjects) go.destroyed = true;
+            foreach (var go in gameObjects.ToArray())
+                if (go.transform.parent == null) DestroyNow(go);
             gameObjects.Clear();
             behaviours.Clear();
             coroutines.Clear();
