@@ -76,7 +76,8 @@ public static class LoginScene
 
     static Button MakeButton(string name, Component parent)
     {
-        var button = Make<Image>(name, parent).gameObject.AddComponent<Button>();
+        var image = Make<Image>(name, parent);
+        var button = image.gameObject.AddComponent<Button>().Set("m_TargetGraphic", image);
         Text(name, button);
         return button;
     }

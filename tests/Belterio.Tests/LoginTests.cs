@@ -17,6 +17,7 @@ public class LoginTests : World
         server ??= StartServer();
         if (!GameObject.Find("LoginForm")) LoginScene.Build();
         Engine.Settle();
+        Do("toggle RememberMe");
         Do("type Email " + email);
         Do("type Password " + password);
         Do("click SignIn");
@@ -52,7 +53,6 @@ public class LoginTests : World
         Assert.Equal("Login failed", TextOf("Header"));
         Do("click OK");
         Assert.True(GameObject.Find("LoginForm"));
-        Do("toggle RememberMe");
         Do("type Password password123");
         Do("click SignIn");
         Assert.False(string.IsNullOrEmpty(ServerControl.AccessToken));

@@ -61,11 +61,17 @@ public abstract class World : IDisposable
         _ => value,
     };
 
-    /// <summary>Starts the game server stand-in on a free loopback port with its example accounts, and points the client settings at it.</summary>
+    /// <summary>Starts the game server stand-in on a free loopback port with its example accounts and assets (copied to the data folder), and points the client settings at it.</summary>
     protected GameServer.Server StartServer()
     {
         var accounts = Path.Combine(dataPath, "accounts.json");
         File.Copy(Path.Combine(AppContext.BaseDirectory, "accounts.json"), accounts);
+        foreach (var asset in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "assets"), "*", SearchOption.AllDirectories))
+        {
+            var copy = Path.Combine(dataPath, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "assets"), asset));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(asset, copy);
+        }
         server = new GameServer.Server(accounts, dataPath);
         server.Start(0);
         var url = "http://127.0.0.1:" + server.Port;

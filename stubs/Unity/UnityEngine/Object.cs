@@ -79,7 +79,8 @@ namespace UnityEngine
                 t.SetPositionAndRotation(pose.Value.Item1, pose.Value.Item2);
             }
             else if (parent != null) t.SetParent(parent, worldPositionStays);
-            clone.awaitingActivation = false;
+            foreach (var o in map.Values)
+                if (o is GameObject g) g.awaitingActivation = false;
             Engine.RefreshActive(clone);
             return map[original];
         }
