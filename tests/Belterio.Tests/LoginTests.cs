@@ -100,6 +100,22 @@ public class LoginTests : World
         Assert.False(GameObject.Find("LevelMenu"));
     }
 
+    [Fact] // J07
+    public void LinksOpenTheServersPagesAndExitQuits()
+    {
+        StartServer();
+        LoginScene.Build();
+        Do("click SignUp");
+        Assert.Equal(ServerControl.BaseDomain + "/signup", Application.lastOpenedURL);
+        var link = Make<TMPLinkOpener>(active: false);
+        link.GetComponent<TMPro.TMP_Text>().text = "See <link=\"docs/help\">Help</link>";
+        link.gameObject.SetActive(true);
+        link.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null) { position = new Vector2(30, 0) });
+        Assert.Equal(ServerControl.BaseDomain + "/docs/help", Application.lastOpenedURL);
+        Do("click Exit");
+        Assert.True(Application.quitRequested);
+    }
+
     [Fact] // J08
     public void AfterSignInEverySignalSavesTheGameOneFrameLater()
     {
