@@ -42,10 +42,12 @@ public static class LoginScene
         foreach (var level in levels) elements.Add(new LevelMenuUI.ButtonElements { Title = level, ServerID = level });
         menu.Set("levelButtonPrefab", levelButton).Set("contentLayout", Make<RectTransform>("Levels", menu).gameObject).Set("buttonElements", elements);
 
-        var loader = Text("Loading...", Make<RectTransform>("LevelLoader", canvas, false));
+        var loader = new GameObject("LevelLoader", typeof(Canvas));
+        loader.SetActive(false);
+        Text("Loading...", loader.GetComponent<Canvas>());
         var manager = canvas.AddComponent<LoginScreenManager>();
         manager.Set("loginForm", form).Set("characterNamingPanel", naming).Set("loginErrorPanel", error)
-            .Set("levelMenuPanel", menu).Set("levelLoader", loader.transform.parent.gameObject);
+            .Set("levelMenuPanel", menu).Set("levelLoader", loader);
         canvas.SetActive(true);
         return manager;
     }

@@ -61,7 +61,7 @@ public static class Program
     /// <summary>Prints the active UI: each panel under the canvas with its texts, fields, buttons and toggles.</summary>
     static void Show()
     {
-        Console.WriteLine("----");
+        Console.WriteLine("---- scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         foreach (var canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
             foreach (Transform panel in canvas.transform)
                 if (panel.gameObject.activeInHierarchy)
