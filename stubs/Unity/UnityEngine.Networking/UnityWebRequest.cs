@@ -37,11 +37,13 @@ namespace UnityEngine.Networking
         /// <summary>Starts the exchange on a Task; the returned operation is done, and the results are set, on the first frame after it ends.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
+            Interlocked.Increment(ref Engine.pendingIO);
             var task = Exchange();
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
             op.check = () =>
             {
                 if (!task.IsCompleted) return false;
+                Interlocked.Decrement(ref Engine.pendingIO);
                 (responseCode, error, isNetworkError, var body) = task.Result;
                 if (downloadHandler != null) { downloadHandler.data = body; downloadHandler.isDone = true; }
                 return true;
@@ -51,7 +53,6 @@ namespace UnityEngine.Networking
 
         async Task<(long, string, bool, byte[])> Exchange()
         {
-            Interlocked.Increment(ref Engine.pendingIO);
             try
             {
                 var request = new HttpRequestMessage(new HttpMethod(method), url);
@@ -70,7 +71,6 @@ namespace UnityEngine.Networking
                 return (code, code >= 400 ? $"HTTP/{response.Version} {code} {response.ReasonPhrase}" : null, false, body);
             }
             catch (Exception e) { return (0, e.Message, true, null); }
-            finally { Interlocked.Decrement(ref Engine.pendingIO); }
         }
 
         /// <summary>Aborts an exchange still in flight.</summary>

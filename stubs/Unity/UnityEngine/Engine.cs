@@ -39,6 +39,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             endOfFrame.Clear();
             operations.Clear();
+            pendingIO = 0;
             frameUpdate = null;
             Time.Reset();
             SceneManager.Reset();
