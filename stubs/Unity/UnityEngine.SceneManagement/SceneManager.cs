@@ -91,8 +91,8 @@ namespace UnityEngine.SceneManagement
                 foreach (var handle in scenes.Keys.Where(h => h != dontDestroyOnLoadHandle).ToArray()) Unload(handle);
             var scene = new Scene(Add(sceneName));
             Time.levelLoadTime = Time.time;
-            sceneLoaded?.Invoke(scene, mode);
             if (mode == LoadSceneMode.Single) SetActiveScene(scene);
+            sceneLoaded?.Invoke(scene, mode);
             return scene;
         }
 

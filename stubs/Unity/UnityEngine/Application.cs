@@ -31,6 +31,8 @@ namespace UnityEngine
         public static bool isMobilePlatform => false;
         public static bool isPlaying => true;
 
+        static Application() => Engine.onReset += () => { quitRequested = false; lastOpenedURL = null; };
+
         public static bool quitRequested;
         public static string lastOpenedURL;
 
