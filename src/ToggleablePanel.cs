@@ -35,6 +35,7 @@ public class ToggleablePanel : MonoBehaviour
 
 	public void Show()
 	{
+		_canvasGroup.gameObject.SetActive(true);
 		StartCoroutine(BeginFade(showTime, showCurve));
 	}
 

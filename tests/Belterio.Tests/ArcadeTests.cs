@@ -282,13 +282,13 @@ public class ArcadeTests : World
         var group = Make<CanvasGroup>("Group", panel);
         var fill = Make<Image>("Fill", group);
         fill.fillAmount = 0;
-        panel.Set("showTime", 1f).Set("hideTime", 1f).Set("showCurve", Line(0, 1)).Set("hideCurve", Line(1, 0)).Set("fillImages", new List<Image> { fill });
+        panel.Set("hideOnStart", true).Set("showTime", 1f).Set("hideTime", 1f).Set("showCurve", Line(0, 1)).Set("hideCurve", Line(1, 0)).Set("fillImages", new List<Image> { fill });
         panel.gameObject.SetActive(true);
         panel.Show();
         Engine.RunSeconds(.5f);
         Assert.InRange(group.alpha, .45f, .55f);
         Engine.RunSeconds(.6f);
-        Assert.True(panel.IsFullyVisible && group.blocksRaycasts && fill.fillAmount > 0);
+        Assert.True(group.gameObject.activeSelf && panel.IsFullyVisible && group.blocksRaycasts && fill.fillAmount > 0);
         Time.timeScale = 0;
         panel.Hide();
         Engine.RunSeconds(.5f);
