@@ -295,6 +295,7 @@ public class ExerciseTests : World
         SceneManager.SetActiveScene(SceneManager.GetSceneByName("Maze"));
         var piece = new GameObject("Piece");
         ExerciseSceneLoader.ReloadScene();
+        Engine.Frame();
         Assert.False(piece);
         Engine.RunFrames(3);
         Assert.True(Loaded("Maze"));

@@ -294,6 +294,7 @@ public class MiniGameTests1 : World
         Assert.Equal(new[] { "1", "2", "3" }, dots.Select(d => d.txt.text));
         Drag(dots[1], dots[2]);
         Drag(dots[0], dots[2]);
+        Engine.Frame();
         Assert.Null(screen.GetComponentInChildren<UILineRenderer>());
         Drag(dots[0], dots[1], dots[2]);
         Won();

@@ -76,6 +76,7 @@ public class ShopTests : World
         Assert.True(b[0].transform.Find("Tick").gameObject.activeSelf);
         ShopUI.instance.Close();
         desk.Interact();
+        Engine.Frame();
         b = GameObject.Find("Items").GetComponentsInChildren<ShopButtonUI>();
         Assert.False(b[2].newItem.gameObject.activeSelf);
     }
@@ -211,6 +212,7 @@ public class ShopTests : World
         slot.img = slot.GetComponent<Image>();
         slot.Set("Empty", empty).Set("stackText", Make<TextMeshProUGUI>("Stack", slot)).Set("itemName", Make<TextMeshProUGUI>("Name", slot));
         inv.Set("layoutGroup", grid).Set("itemSlotPrefab", slot).gameObject.SetActive(true);
+        Engine.Frame();
         var slots = grid.GetComponentsInChildren<ItemSlotUI>(true);
         Assert.Equal(100, grid.childCount);
         inv.DisplayInventoryForType(ItemType.Food);

@@ -22,7 +22,6 @@ namespace UnityEngine
         internal static event Action frameUpdate;
         internal static event Action onReset;
         internal static int activeScene;
-        static bool inFrame;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<Type, int> order = new Dictionary<Type, int>();
 
@@ -50,25 +49,27 @@ namespace UnityEngine
         /// <summary>Runs one frame: Start, FixedUpdate, Update, coroutines, tweens, LateUpdate, end of frame, destroys.</summary>
         public static void Frame()
         {
-            inFrame = true;
-            try
-            {
-                Time.Advance(frameStep);
-                foreach (var mb in Sorted())
-                    if (mb.onEnabled && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
-                Phase("FixedUpdate");
-                Phase("Update");
-                RunCoroutines(false);
-                frameUpdate?.Invoke();
-                operations.RemoveAll(op => op.isDone);
-                Phase("LateUpdate");
-                RunCoroutines(true);
-                foreach (var action in endOfFrame.ToArray()) { endOfFrame.Remove(action); action(); }
-                foreach (var (obj, time) in pendingDestroy.ToArray())
-                    if (time <= Time.time) { pendingDestroy.Remove((obj, time)); DestroyNow(obj); }
-                Input.EndFrame();
-            }
-            finally { inFrame = false; }
+            DestroyDue();
+            Time.Advance(frameStep);
+            foreach (var mb in Sorted())
+                if (mb.onEnabled && !mb.started && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
+            Phase("FixedUpdate");
+            Phase("Update");
+            RunCoroutines(false);
+            frameUpdate?.Invoke();
+            operations.RemoveAll(op => op.isDone);
+            Phase("LateUpdate");
+            RunCoroutines(true);
+            foreach (var action in endOfFrame.ToArray()) { endOfFrame.Remove(action); action(); }
+            DestroyDue();
+            Input.EndFrame();
+        }
+
+        /// <summary>Destroys what is due: at the end of a frame, and before the next one for what was destroyed between frames (as by input).</summary>
+        static void DestroyDue()
+        {
+            foreach (var (obj, time) in pendingDestroy.ToArray())
+                if (time <= Time.time) { pendingDestroy.Remove((obj, time)); DestroyNow(obj); }
         }
 
         public static void RunFrames(int count)
@@ -167,9 +168,7 @@ namespace UnityEngine
 
         internal static void Destroy(Object obj, float t)
         {
-            if (!obj) return;
-            if (t <= 0 && !inFrame) DestroyNow(obj);
-            else pendingDestroy.Add((obj, Time.time + t));
+            if (obj) pendingDestroy.Add((obj, Time.time + t));
         }
 
         internal static void DestroyNow(Object obj)
