@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's 3D physics: bodies and colliders hold state, nothing is simulated and no collision world exists, so queries hit nothing; collisions and triggers are delivered by calling OnCollisionEnter/OnTriggerEnter.
+// Stand-in for UnityEngine's 3D physics: bodies and colliders hold state, nothing is simulated and no collision world exists, so a ray hits only the ground plane y = 0 (on the Default layer), the one CharacterController stands on, and sphere casts hit nothing; collisions and triggers are delivered by calling OnCollisionEnter/OnTriggerEnter.
 using System;
 
 namespace UnityEngine
@@ -51,6 +51,7 @@ namespace UnityEngine
     {
         public Collider collider { get; }
         public float distance { get; }
+        internal RaycastHit(float distance) { collider = null; this.distance = distance; }
     }
 
     public static class Physics
@@ -58,8 +59,10 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
-            hitInfo = default;
-            return false;
+            float down = -direction.normalized.y, distance = origin.y / down;
+            bool hit = down > 0 && origin.y >= 0 && distance <= maxDistance && (layerMask & 1) != 0;
+            hitInfo = hit ? new RaycastHit(distance) : default;
+            return hit;
         }
 
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask,

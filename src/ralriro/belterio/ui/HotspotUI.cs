@@ -85,7 +85,7 @@ namespace ralriro.belterio.ui
 					continue;
 
 				var button = Instantiate(buttonPrefab, buttonsParent);
-				button.GetComponent<ItemSlotUI>().img.sprite = item.GetComponentInChildren<ImageIcon>().spriteIcon;
+				button.GetComponent<ItemSlotUI>().img.sprite = item.GetComponentInChildren<ImageIcon>(true).spriteIcon;
 
 				button.onClick.AddListener(() =>
 				{
