@@ -12,7 +12,8 @@ namespace UnityEngine
         internal Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition { get; set; }
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        Quaternion localRotationValue = Quaternion.identity;
+        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value.normalized; }
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get => parentValue; set => SetParent(value, true); }
@@ -29,7 +30,7 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
-            set => localRotation = parentValue == null ? value.normalized : Quaternion.Inverse(parentValue.rotation) * value.normalized;
+            set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value.normalized;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
