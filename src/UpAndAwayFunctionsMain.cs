@@ -251,8 +251,8 @@ public class UpAndAwayFunctionsMain : MonoBehaviour
                 ResetBalloon(balloon);
 
                 // Letting a correct balloon escape off the top counts as a mistake and costs a
-                // token.
-                if (isCorrectBalloon(balloon))
+                // token; a tapped one (locked, still fading) has been answered.
+                if (isCorrectBalloon(balloon) && balloon.btn.interactable)
                 {
                     ChallengingExercisePanel.instance.RemoveToken();
                 }
