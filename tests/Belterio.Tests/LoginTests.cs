@@ -91,6 +91,7 @@ public class LoginTests : World
     [Fact] // J05
     public void LevelMenuChecksPrerequisitesAndSendsUnownedLevelsToSubscribe()
     {
+        server = StartServer("M1");
         SignInAndName();
         Do("click M1");
         Assert.Equal("Tutorial First!", TextOf("Header"));

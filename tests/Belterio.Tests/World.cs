@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -61,11 +62,12 @@ public abstract class World : IDisposable
         _ => value,
     };
 
-    /// <summary>Starts the game server stand-in on a free loopback port with its example accounts and assets (copied to the data folder), and points the client settings at it.</summary>
-    protected GameServer.Server StartServer()
+    /// <summary>Starts the game server stand-in on a free loopback port with its example accounts (unsubscribed, unless the test subscribes them to levels) and assets, copied to the data folder, and points the client settings at it.</summary>
+    protected GameServer.Server StartServer(params string[] subscriptions)
     {
         var accounts = Path.Combine(dataPath, "accounts.json");
-        File.Copy(Path.Combine(AppContext.BaseDirectory, "accounts.json"), accounts);
+        File.WriteAllText(accounts, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "accounts.json"))
+            .Replace("\"subscriptions\": []", "\"subscriptions\": [" + string.Join(", ", subscriptions.Select(s => "\"" + s + "\"")) + "]"));
         foreach (var asset in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "assets"), "*", SearchOption.AllDirectories))
         {
             var copy = Path.Combine(dataPath, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "assets"), asset));
