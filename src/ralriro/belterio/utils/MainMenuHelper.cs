@@ -12,13 +12,14 @@ namespace ralriro.belterio.utils
         private const string LoginSceneName = "Login";
 
         /// <summary>
-        /// Saves, then loads the login scene. With openLevelSelect the login screen signs in again with the stored
+        /// Saves, leaves the world (its root survives scene loads), then loads the login scene. With openLevelSelect the login screen signs in again with the stored
         /// token and opens the level menu at once (LoginScreenManager reads the flag once and deletes it).
         /// </summary>
         public static void ReturnToMainMenu(bool openLevelSelect)
         {
             SaveLoadManager.SaveGame();
             if (openLevelSelect) PlayerPrefs.SetString(LoginHelper.AutoSignInKey, "TRUE");
+            Object.Destroy(GameManager.instance.gameObject);
             SceneManager.LoadScene(LoginSceneName);
         }
     }
