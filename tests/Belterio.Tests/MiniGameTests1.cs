@@ -1,13 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ralriro.belterio.classroom;
-using ralriro.belterio.exercises;
 using ralriro.belterio.generic;
 using ralriro.belterio.lab;
-using ralriro.belterio.managers;
 using ralriro.belterio.pets;
 using TMPro;
 using UnityEngine;
@@ -17,146 +13,9 @@ using UnityEngine.UI.Extensions;
 using Xunit;
 using ET = ralriro.belterio.test;
 using M2 = ralriro.belterio.multi2;
-using Object = UnityEngine.Object;
 
-public class MiniGameTests1 : World
+public class MiniGameTests1 : ExerciseSceneWorld
 {
-    static readonly Assembly game = typeof(AudioManager).Assembly;
-    readonly List<string> errors = new();
-    Animator victory;
-    TextMeshProUGUI victoryText;
-    Image token;
-    AudioSource spelling;
-
-    public MiniGameTests1() => Application.logMessageReceived += OnLog;
-    void OnLog(string message, string stack, LogType type) { if (type == LogType.Exception) errors.Add(message); }
-    public override void Dispose() { Application.logMessageReceived -= OnLog; base.Dispose(); }
-
-    static GameObject Go(string name, Component parent = null)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        if (parent) go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static Object New(Type t, string name, Component parent = null, int depth = 3)
-    {
-        if (t == typeof(AudioClip)) return Clip(name);
-        if (t == typeof(Sprite)) return new Sprite { name = name };
-        if (t != typeof(GameObject) && (t.IsAbstract || !typeof(Component).IsAssignableFrom(t))) return null;
-        var go = Go(name, parent);
-        go.AddComponent<Animator>();
-        if (typeof(CustomButton).IsAssignableFrom(t))
-        {
-            go.AddComponent<Image>();
-            go.AddComponent<Button>();
-            Go("img", go.transform).AddComponent<Image>().gameObject.SetActive(true);
-        }
-        var c = t == typeof(GameObject) ? null : go.GetComponent(t) ?? Fill(go.AddComponent(t), depth);
-        go.SetActive(true);
-        return c ? c : go;
-    }
-
-    static T New<T>(string name = "o", Component parent = null) where T : Object => (T)New(typeof(T), name, parent);
-
-    // As a scene holds it: lists exist; unset references of the game's fields point at new objects.
-    static T Fill<T>(T o, int depth = 3)
-    {
-        for (var t = o.GetType(); t.Assembly == game; t = t.BaseType)
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(o) is var v && (v == null || v is Object u && !u))
-                    f.SetValue(o, f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)
-                        ? Activator.CreateInstance(f.FieldType) : depth > 0 ? New(f.FieldType, f.Name, null, depth - 1) : null);
-        return o;
-    }
-
-    static T On<T>(T c, params object[] fields) where T : Component
-    {
-        for (int i = 0; i < fields.Length; i += 2) c.Set((string)fields[i], fields[i + 1]);
-        Fill(c).gameObject.SetActive(true);
-        return c;
-    }
-
-    static T Add<T>(params object[] fields) where T : Component => On(Go(typeof(T).Name).AddComponent<T>(), fields);
-    static List<T> L<T>(params T[] items) => new(items);
-    static T[] Many<T>(int n, Func<T> make) => Enumerable.Range(0, n).Select(_ => make()).ToArray();
-    static AudioClip Clip(string name) => AudioClip.Create(name, 44100, 1, 44100, false);
-    static List<Transform> Spots(int n) => L(Many(n, () => New<Transform>()));
-
-    static IList Items(Type owner, string field, int n)
-    {
-        var type = owner.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FieldType;
-        var list = (IList)Activator.CreateInstance(type);
-        for (int i = 0; i < n; i++) list.Add(Fill(Activator.CreateInstance(type.GetGenericArguments()[0], true)));
-        return list;
-    }
-
-    void Scene()
-    {
-        SaveLoadManager.LoadGame(new GameData { currentGameSessionData = new GameSessionData { consoleData = { currentSessionID = 0 } } });
-        var session = ScriptableObject.CreateInstance<ExerciseSession>();
-        session.exercises.Add(new ExerciseSession.ExerciseLink { exercise = ScriptableObject.CreateInstance<Exercise>() });
-        session.exercises[0].exercise.isChallengingExercise = true;
-        var unit = ScriptableObject.CreateInstance<ExerciseUnit>();
-        unit.sessions.Add(session);
-        var level = ScriptableObject.CreateInstance<ExerciseLevel>();
-        level.units.Add(unit);
-        Add<ExerciseManager>("levels", L(level));
-        Add<SoundManager>();
-        Add<AudioManager>("spellingSource", spelling = New<AudioSource>());
-        New<EventSystem>();
-        var ui = Go("UI").AddComponent<UIUtilities>();
-        New<Camera>("Camera", ui);
-        New<CanvasScaler>("Canvas", ui);
-        On(ui);
-        Add<VictoryPanel>("VictoryAnim", victory = New<Animator>(), "challengingExerciseText", victoryText = New<TextMeshProUGUI>());
-        Add<ChallengingExercisePanel>("tokens", L(Add<Token>("tokenImage", token = New<Image>())));
-        Add<MainMenuFunctions>();
-        GameObject Sequence() { var s = New<GameObject>("sequence"); New<CursorCommand>("command", s.transform); return s; }
-        Add<TutorialManager>("sequences", L(Sequence(), Sequence()));
-    }
-
-    static void Begin(Component game)
-    {
-        Engine.Frame();
-        game.gameObject.SendMessage("OnGameBegin");
-    }
-
-    void Won(bool tokenLost = false)
-    {
-        Assert.True(Engine.RunUntil(() => Playing(victory, "Pop Up"), 60));
-        Assert.Empty(errors);
-        Assert.Equal(tokenLost, token.sprite?.name == "missSprite");
-        Assert.StartsWith(tokenLost ? "Only a few mistakes" : "You won 1 tokens", victoryText.text);
-    }
-
-    static PointerEventData Pointer(params Component[] over)
-    {
-        var data = new PointerEventData(EventSystem.current);
-        foreach (var o in over) data.hovered.Add(o.gameObject);
-        return data;
-    }
-
-    static void Click(Component target)
-    {
-        var button = target.GetComponentInChildren<Button>(true);
-        Engine.Frame();
-        Engine.RunUntil(() => EventSystem.current && button.isActiveAndEnabled && button.IsInteractable(), 60);
-        button.OnPointerClick(Pointer());
-    }
-
-    static void Drag(Component from, params Component[] over)
-    {
-        Engine.Frame();
-        Engine.RunUntil(() => EventSystem.current, 60);
-        ((IBeginDragHandler)from).OnBeginDrag(Pointer());
-        foreach (var o in over) ((IDragHandler)from).OnDrag(Pointer(o));
-        ((IEndDragHandler)from).OnEndDrag(Pointer(over.Last()));
-    }
-
-    static bool Playing(Component c, string state) => c.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
-
     static MainControl Shell(GameBase game)
     {
         SaveLoadManager.LoadGame(new GameData { currentGameSessionData = new GameSessionData() });
@@ -211,7 +70,7 @@ public class MiniGameTests1 : World
     {
         string[] words = { "KEY", "PAN", "POT" };
         var bubbles = Many(3, () => Add<M2.Multi2Bubble>());
-        var game = Add<M2.Multi2Game>("bubbles", bubbles, "icons", words.Select(w => new M2.IconName { name = w, icon = new Sprite { name = w } }).ToList());
+        var game = Add<M2.Multi2Game>("bubbles", bubbles, "icons", words.Select(w => new M2.IconName { name = w, icon = Spr(w) }).ToList());
         var main = Shell(game);
         var seen = new List<string>();
         foreach (var _ in words)
@@ -232,7 +91,7 @@ public class MiniGameTests1 : World
     public void MissingLetterPrototypeCompletesTheWord()
     {
         var bubbles = Many(3, () => Add<ET.ETBubble>());
-        var game = Add<ET.ETGame>("bubbles", bubbles, "icons", new[] { "PAN", "KEY", "POT" }.Select(w => new ET.IconName { name = w, icon = new Sprite { name = w } }).ToList());
+        var game = Add<ET.ETGame>("bubbles", bubbles, "icons", new[] { "PAN", "KEY", "POT" }.Select(w => new ET.IconName { name = w, icon = Spr(w) }).ToList());
         New<EventSystem>();
         Click(Add<ET.ETMain>("game", game).startGame);
         var right = MissingLetter(game.icon, game.letters);
@@ -273,13 +132,13 @@ public class MiniGameTests1 : World
         Click(options[0]);
         Click(options[1]);
         Click(options[3]);
-        Won(tokenLost: true);
+        AssertWon(1, 60);
     }
 
     static dotDotTask DotTask()
     {
         var task = Go("Picture").AddComponent<dotDotTask>();
-        for (int i = 0; i < 3; i++) New<TextMeshProUGUI>("Label", New<dotButton>("Dot", task));
+        for (int i = 0; i < 3; i++) New<dotButton>("Dot", task);
         return On(task, "spriteFill", New<Image>("Fill").gameObject.AddComponent<Button>().image);
     }
 
@@ -297,7 +156,7 @@ public class MiniGameTests1 : World
         Engine.Frame();
         Assert.Null(screen.GetComponentInChildren<UILineRenderer>());
         Drag(dots[0], dots[1], dots[2]);
-        Won();
+        AssertWon(0, 60);
         Assert.True(Playing(task.textAnimator, "Pop"));
     }
 
@@ -320,7 +179,7 @@ public class MiniGameTests1 : World
             Click(task.spriteFill);
             Assert.Equal(Color.red, task.spriteFill.color);
         }
-        Won();
+        AssertWon(0, 60);
         Assert.Equal(new[] { "abc", "123" }, labels);
     }
 
@@ -332,7 +191,7 @@ public class MiniGameTests1 : World
         var pictures = Many(2, () => New<CustomButton>());
         var balloons = Many(3, () => New<Balloon>());
         Begin(Add<EyeInTheSkyFunctions>("UnmatchedElements", L(pictures), "balloons", L(balloons),
-            "sprites", words.Select(w => new Sprite { name = w }).ToList(), "wordClips", words.Select(Clip).ToList()));
+            "sprites", words.Select(Spr).ToList(), "wordClips", words.Select(w => Clip(1, w)).ToList()));
         void Animate(Func<bool> cue, Action<Balloon> end)
         {
             Assert.True(Engine.RunUntil(cue));
@@ -348,7 +207,7 @@ public class MiniGameTests1 : World
         Animate(() => balloons[0].anim.GetBool("TransitToHello"), b => b.OnHelloEnd());
         Assert.True(balloons[0].sprite.gameObject.activeSelf);
         Click(pictures.First(p => p.name == spelling.clip.name && p.btn.interactable));
-        Won(tokenLost: true);
+        AssertWon(1, 60);
     }
 
     [Fact] // J72
@@ -358,7 +217,7 @@ public class MiniGameTests1 : World
         CustomButton Choice(string word)
         {
             var b = New<CustomButton>();
-            b.img.sprite = new Sprite { name = word };
+            b.img.sprite = Spr(word);
             New<ParticleSystem>("Sparkles", b);
             return b;
         }
@@ -371,7 +230,7 @@ public class MiniGameTests1 : World
         Assert.True(milk.anim.GetBool("WrongAnswer"));
         Click(cake);
         Click(hat);
-        Won();
+        AssertWon(0, 60);
         Assert.True(cake.anim.GetBool("CorrectAnswer") && hat.anim.GetBool("CorrectAnswer"));
     }
 
@@ -383,7 +242,7 @@ public class MiniGameTests1 : World
         New<Image>("Picture", content.transform);
         var word = New<TextMeshProUGUI>("Word", content.transform);
         var cards = Many(2, () => New<FlashCard>());
-        var (reveal, audio, cat) = (New<CustomButton>("Reveal"), New<CustomButton>("Audio"), Clip("cat"));
+        var (reveal, audio, cat) = (New<CustomButton>("Reveal"), New<CustomButton>("Audio"), Clip(1, "cat"));
         var cat2 = new FlashcardsFunctions.Content { text = "cat", clip = cat };
         Begin(Add<FlashcardsFunctions>("content", content, "deckCards", L(cards), "revealButton", reveal, "audioButton", audio,
             "enterLeaveSpeed", 3000f, "speed", 3000f, "flippedContents", L(cat2, cat2)));
@@ -393,7 +252,7 @@ public class MiniGameTests1 : World
         Assert.True(word.gameObject.activeSelf && word.text == "cat");
         Assert.Same(cat, spelling.clip);
         Click(cards[0]);
-        Won();
+        AssertWon(0, 60);
         Assert.All(cards, c => Assert.True(c.anim.GetBool("CardFlip")));
     }
 
@@ -406,7 +265,7 @@ public class MiniGameTests1 : World
         var balloons = names.Select(n => New<FunWithNumbersBalloon>(n)).ToArray();
         Begin(Add<FunWithNumbersFunctions>("audioButtons", L(buttons), "balloons", L(balloons)));
         foreach (var b in buttons) Click(b);
-        Won();
+        AssertWon(0, 60);
         Assert.All(balloons, b => Assert.True(b.revealPS.isPlaying && b.txt.text == b.name));
     }
 
@@ -418,14 +277,14 @@ public class MiniGameTests1 : World
         red.img.color = Color.red;
         blue.img.color = Color.blue;
         Begin(Add<MagicalForest2Functions>("colorButtons", L(red, blue), "coloringTaskButton", picture, "tigiAnim", tigi,
-            "tasks", Items(typeof(MagicalForest2Functions), "tasks", 2)));
+            "tasks", Rows<MagicalForest2Functions>("tasks", new { }, new { })));
         Click(red);
         Click(picture);
         Assert.Equal(Color.red, picture.img.color);
         Assert.True(Playing(tigi, "Excited"));
         Click(blue);
         Click(picture);
-        Won();
+        AssertWon(0, 60);
         Assert.Equal(Color.blue, picture.img.color);
     }
 
@@ -437,9 +296,7 @@ public class MiniGameTests1 : World
         red.img.color = Color.red;
         New<Image>("Digit", number);
         var circles = Many(3, () => New<CustomButton>("Circle"));
-        var tasks = Items(typeof(NumbersAhoyFunctions), "tasks", 1);
-        tasks[0].Set("number", 2);
-        Begin(Add<NumbersAhoyFunctions>("colorButtons", L(red), "circleButtons", L(circles), "checkButton", check, "numberAnim", number, "tasks", tasks));
+        Begin(Add<NumbersAhoyFunctions>("colorButtons", L(red), "circleButtons", L(circles), "checkButton", check, "numberAnim", number, "tasks", Rows<NumbersAhoyFunctions>("tasks", new { number = 2 })));
         Click(red);
         Click(circles[0]);
         Click(circles[1]);
@@ -451,12 +308,9 @@ public class MiniGameTests1 : World
         Click(circles[0]);
         Click(circles[2]);
         Click(check);
-        Won();
+        AssertWon(0, 60);
         Assert.True(circles[2].anim.GetBool("CorrectAnswer"));
     }
-
-    static (DragObject[], DropObject[]) Pieces(string suffix, params string[] names) =>
-        (names.Select(n => New<DragObject>(n)).ToArray(), names.Select(n => New<DropObject>(n + suffix)).Select(d => { d.correctImage.SetActive(false); return d; }).ToArray());
 
     [Fact] // J77
     public void PlayroomPutsEveryPictureOnItsSlot()
@@ -470,7 +324,7 @@ public class MiniGameTests1 : World
         Drag(pictures[0], slots[0]);
         Assert.True(Playing(boy, "Excited") && slots[0].correctImage.activeSelf && !pictures[0].gameObject.activeSelf);
         Drag(pictures[1], slots[1]);
-        Won();
+        AssertWon(0, 60);
     }
 
     [Fact] // J78, J67 (its second part is the colouring)
@@ -479,11 +333,7 @@ public class MiniGameTests1 : World
         Scene();
         var (pictures, slots) = Pieces("Slot", "Ball", "Car");
         var room = New<GameObject>("Room");
-        foreach (var slot in slots)
-        {
-            slot.transform.SetParent(room.transform);
-            New<ParticleSystem>("Glow", slot.star.transform);
-        }
+        foreach (var slot in slots) slot.transform.SetParent(room.transform);
         var parts = Many(2, () => New<DropObject>("Part"));
         var red = New<CustomButton>("Red");
         red.img.color = Color.red;
@@ -498,7 +348,7 @@ public class MiniGameTests1 : World
         Assert.All(slots, s => Assert.True(s.correctImage.activeSelf));
         Click(red);
         foreach (var part in parts) Click(part);
-        Won();
+        AssertWon(0, 60);
         Assert.All(parts, p => Assert.Equal(Color.red, p.btn.image.color));
     }
 
@@ -507,9 +357,9 @@ public class MiniGameTests1 : World
     {
         Scene();
         var (pieces, targets) = Pieces("", "Cook", "Nurse");
-        var (first, second) = (Clip("first"), Clip("second"));
+        var (first, second) = (Clip(1, "first"), Clip(1, "second"));
         Begin(Add<Playroom2JobsFunctions>("DragableObjects", L(pieces), "DropObjects", L(targets), "dragPositions", Spots(2), "dropPositions", Spots(2),
-            "numbers", L(first, second), "tasks", Items(typeof(Playroom2JobsFunctions), "tasks", 2)));
+            "numbers", L(first, second), "tasks", Rows<Playroom2JobsFunctions>("tasks", new { }, new { })));
         foreach (var ordinal in new[] { first, second })
         {
             Assert.True(Engine.RunUntil(() => spelling.clip == ordinal));
@@ -526,7 +376,7 @@ public class MiniGameTests1 : World
             Drag(piece, target);
             Assert.True(target.correctImage.activeSelf && !piece.gameObject.activeSelf);
         }
-        Won();
+        AssertWon(0, 60);
     }
 
     [Fact] // J80
@@ -541,6 +391,6 @@ public class MiniGameTests1 : World
         Drag(pictures[0], slots[0]);
         Assert.All(kids, k => Assert.True(Playing(k, "Excited")));
         Drag(pictures[1], slots[1]);
-        Won();
+        AssertWon(0, 60);
     }
 }
