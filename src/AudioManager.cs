@@ -8,7 +8,7 @@ using UnityEngine;
 /// "repetitive" effect played once or looped. Volumes are fractions of the user's SFX volume, as
 /// MiniGameAudioManager does. Playback starts at once, as callers wait for the clip's length.
 /// </summary>
-public class AudioManager : MonoBehaviour
+public class AudioManager : Singleton<AudioManager>
 {
     [SerializeField] private AudioSource themeSource;
     [SerializeField] private AudioSource sfxSource;
@@ -20,13 +20,11 @@ public class AudioManager : MonoBehaviour
     [SerializeField] private AudioClip wrongClip;
     [SerializeField] private AudioClip clickClip;
 
-    public static AudioManager instance;
-
     private readonly Dictionary<AudioSource, Coroutine> fades = new Dictionary<AudioSource, Coroutine>();
 
-    private void Awake()
+    protected override void Awake()
     {
-        instance = this;
+        base.Awake();
 
         foreach (var source in new[] { themeSource, sfxSource, spellingSource, repetitiveSource })
         {

@@ -7,22 +7,15 @@ using UnityEngine;
 /// MainMenuFunctions then hides it; while hidden the exercise is not challenging and no tokens are
 /// at stake. VictoryPanel awards tokenAmount only for a run without mistakes.
 /// </summary>
-public class ChallengingExercisePanel : MonoBehaviour
+public class ChallengingExercisePanel : Singleton<ChallengingExercisePanel>
 {
     [SerializeField] private List<Token> tokens;
-
-    public static ChallengingExercisePanel instance;
 
     public int tokenAmount => gameObject.activeSelf ? tokens.Count : 0;
 
     public int mistakesAmount { get; private set; }
 
     public bool hasMistake => mistakesAmount > 0;
-
-    private void Awake()
-    {
-        instance = this;
-    }
 
     public void RemoveToken()
     {

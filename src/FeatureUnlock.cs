@@ -6,17 +6,15 @@ using UnityEngine;
 /// Turns the signal "unlock:&lt;Feature&gt;" into the saved key "is&lt;Feature&gt;Unlocked" (as JetpackUI does for
 /// "unlock:Jetpack"), stored before OnFeatureUnlock is raised, since listeners read it from save data.
 /// </summary>
-public class FeatureUnlock : MonoBehaviour
+public class FeatureUnlock : Singleton<FeatureUnlock>
 {
     private const string UnlockPrefix = "unlock:";
 
-    public static FeatureUnlock instance { get; private set; }
-
     public event Action OnFeatureUnlock;
 
-    private void Awake()
+    protected override void Awake()
     {
-        instance = this;
+        base.Awake();
         SignalControl.GameSignal.AddListener(OnSignal);
     }
 

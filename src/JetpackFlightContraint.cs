@@ -5,14 +5,10 @@ using UnityEngine.UI;
 /// Flight height limits of one scene: the jetpack's up button works only below maxHeight and its down button
 /// only above minHeight.
 /// </summary>
-public class JetpackFlightContraint : MonoBehaviour
+public class JetpackFlightContraint : Singleton<JetpackFlightContraint>
 {
     [SerializeField] private float minHeight;
     [SerializeField] private float maxHeight;
-
-    public static JetpackFlightContraint instance { get; private set; }
-
-    private void Awake() => instance = this;
 
     public void ConstrainFlightHeight(Button up, Button down)
     {

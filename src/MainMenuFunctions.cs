@@ -1,20 +1,12 @@
 using System.Linq;
 using ralriro.belterio.exercises;
-using UnityEngine;
 
 /// <summary>
 /// Menu of an exercise scene. The running exercise is the curriculum's current one; without an
 /// ExerciseManager (the stand-alone exercise browser) no exercise is challenging.
 /// </summary>
-public class MainMenuFunctions : MonoBehaviour
+public class MainMenuFunctions : Singleton<MainMenuFunctions>
 {
-    public static MainMenuFunctions instance;
-
-    private void Awake()
-    {
-        instance = this;
-    }
-
     /// <summary>
     /// Shows the token bar for a challenging exercise, else hides it.
     /// </summary>

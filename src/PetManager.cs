@@ -8,17 +8,15 @@ using UnityEngine;
 /// Keeps the player's pet: the prefab named after the saved currentPetId, spawned once the world is set up and
 /// again through SpawnPet when another pet is bought.
 /// </summary>
-public class PetManager : MonoBehaviour
+public class PetManager : Singleton<PetManager>
 {
     [SerializeField] private List<Pet> petPrefabs;
 
     private Pet pet;
 
-    public static PetManager instance { get; private set; }
-
-    private void Awake()
+    protected override void Awake()
     {
-        instance = this;
+        base.Awake();
         LocationManager.OnInitialized += SpawnPet;
     }
 

@@ -11,11 +11,9 @@ namespace ralriro.belterio.managers
     /// whose CanInteract holds, shows its prompt and interacts on the E key. Reach is a plain distance
     /// rule, not a physics query.
     /// </summary>
-    public class InteractionManager : MonoBehaviour
+    public class InteractionManager : Singleton<InteractionManager>
     {
         [SerializeField] private float interactRange = 2.5f;
-
-        public static InteractionManager instance { get; private set; }
 
         /// <summary>
         /// Switched off by open panels and dialogues; while off, nothing is targeted.
@@ -23,11 +21,6 @@ namespace ralriro.belterio.managers
         public bool CanInteract { get; set; } = true;
 
         private IInteractible target;
-
-        private void Awake()
-        {
-            instance = this;
-        }
 
         private void Start()
         {

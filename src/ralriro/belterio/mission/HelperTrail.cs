@@ -7,21 +7,14 @@ namespace ralriro.belterio.mission
     /// LocationPathFinder, and is hidden when there is no target, while the scene lists are rebuilt,
     /// while ForceOff is set, or when no route is found.
     /// </summary>
-    public class HelperTrail : MonoBehaviour
+    public class HelperTrail : Singleton<HelperTrail>
     {
         [SerializeField] private Transform marker;
-
-        public static HelperTrail instance { get; private set; }
 
         /// <summary>
         /// Set while the player is inside a quest area.
         /// </summary>
         public bool ForceOff { get; set; }
-
-        private void Awake()
-        {
-            instance = this;
-        }
 
         private void Update()
         {
