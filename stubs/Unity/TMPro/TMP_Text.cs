@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro's texts (TMP_Text, TextMeshProUGUI, TextMeshPro) and their link info: the string, colour and visible count, with <link> tags read from the text; nothing is drawn.
+// Stand-in for TextMeshPro's texts (TMP_Text, TextMeshProUGUI) and their link info: the string, colour and visible count, with <link> tags read from the text; nothing is drawn.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -20,8 +20,6 @@ namespace TMPro
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-
-    public class TextMeshPro : TMP_Text { }
 
     public class TMP_TextInfo
     {
