@@ -90,7 +90,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
                 foreach (var handle in scenes.Keys.Where(h => h != dontDestroyOnLoadHandle).ToArray()) Unload(handle);
             var scene = new Scene(Add(sceneName));
-            Time.levelLoadTime = Time.time;
             if (mode == LoadSceneMode.Single) SetActiveScene(scene);
             sceneLoaded?.Invoke(scene, mode);
             return scene;
