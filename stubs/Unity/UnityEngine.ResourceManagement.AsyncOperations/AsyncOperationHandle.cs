@@ -12,10 +12,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal AsyncOperationHandle(Operation<T> op) => this.op = op;
 
         public T Result => op.result;
-        public AsyncOperationStatus Status => op.status;
         public bool IsDone => op.status != AsyncOperationStatus.None;
-        public Exception OperationException => op.exception;
-        public bool IsValid() => op != null;
 
         /// <summary>Raised from the frame loop when the operation ends; subscribing to a finished one raises it on the next operations pass.</summary>
         public event Action<AsyncOperationHandle<T>> Completed
@@ -39,7 +36,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
     {
         internal AsyncOperationStatus status;
         internal T result;
-        internal Exception exception;
         internal Action<AsyncOperationHandle<T>> completed;
 
         internal static AsyncOperationHandle<T> Start(Func<T> work)
@@ -50,7 +46,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             op.completed += _ =>
             {
                 try { o.result = work(); o.status = AsyncOperationStatus.Succeeded; }
-                catch (Exception e) { o.exception = e; o.status = AsyncOperationStatus.Failed; Debug.LogException(e); }
+                catch (Exception e) { o.status = AsyncOperationStatus.Failed; Debug.LogException(e); }
                 o.Raise(o.completed);
             };
             return new AsyncOperationHandle<T>(o);

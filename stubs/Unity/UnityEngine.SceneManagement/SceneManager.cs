@@ -14,7 +14,6 @@ namespace UnityEngine.SceneManagement
         public int handle { get; }
         SceneManager.Data data => SceneManager.scenes.TryGetValue(handle, out var d) ? d : null;
         public string name => data?.name;
-        public int buildIndex => -1;
         public bool isLoaded => data?.loaded ?? false;
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
@@ -22,7 +21,6 @@ namespace UnityEngine.SceneManagement
             int h = handle;
             return Engine.gameObjects.Where(g => g.transform.parent == null && g.sceneHandle == h).ToArray();
         }
-        public int rootCount => GetRootGameObjects().Length;
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -40,9 +38,7 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => scenes.Keys.Count(h => h != dontDestroyOnLoadHandle);
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
-        public static Scene GetSceneAt(int index) => new Scene(scenes.Keys.Where(h => h != dontDestroyOnLoadHandle).ElementAt(index));
         public static Scene GetSceneByName(string name) => new Scene(scenes.FirstOrDefault(p => p.Value.name == name && p.Key != dontDestroyOnLoadHandle).Key);
 
         public static bool SetActiveScene(Scene scene)

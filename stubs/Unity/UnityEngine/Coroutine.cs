@@ -117,8 +117,6 @@ namespace UnityEngine
         bool finished;
         public AsyncOperation() => Engine.operations.Add(this);
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public float progress => isDone ? 1f : 0.9f;
         public bool isDone
         {
             get
