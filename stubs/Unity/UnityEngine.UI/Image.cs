@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Image and RawImage: the sprite or texture shown, its fill and native size; nothing is drawn.
+// Stand-in for UnityEngine.UI.Image and RawImage: the sprite shown, its fill and native size; nothing is drawn.
 namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
@@ -18,9 +18,5 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        [SerializeField] Texture m_Texture;
-        public Texture texture { get => m_Texture; set => m_Texture = value; }
-    }
+    public class RawImage : MaskableGraphic { }
 }

@@ -66,7 +66,6 @@ namespace UnityEngine.UI
             m_Content.anchoredPosition = a;
         }
 
-        public float horizontalNormalizedPosition { get => GetNormalized(0); set => SetNormalized(value, 0); }
         public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(value, 1); }
         public Vector2 normalizedPosition
         {
