@@ -13,13 +13,13 @@ namespace UnityEngine
     public class SpaceAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute(string header) : Attribute { public readonly string header = header; }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute(string tooltip) : Attribute { public readonly string tooltip = tooltip; }
+    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute(float min, float max) : Attribute { public readonly float min = min, max = max; }
+    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent(Type requiredComponent) : Attribute { public Type m_Type0 = requiredComponent; }
@@ -39,5 +39,5 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu(string itemName) : Attribute { public string menuItem { get; } = itemName; }
+    public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 }
