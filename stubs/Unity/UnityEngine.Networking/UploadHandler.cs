@@ -4,7 +4,7 @@ namespace UnityEngine.Networking
     public abstract class UploadHandler
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; } = "application/octet-stream";
+        public string contentType { get; } = "application/octet-stream";
     }
 
     public class UploadHandlerRaw : UploadHandler

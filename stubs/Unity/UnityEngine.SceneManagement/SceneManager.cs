@@ -75,7 +75,7 @@ namespace UnityEngine.SceneManagement
             bool loaded = false;
             op.check = () =>
             {
-                if (!loaded && op.allowSceneActivation && Time.frameCount > frame) { loaded = true; Load(sceneName, mode); }
+                if (!loaded && Time.frameCount > frame) { loaded = true; Load(sceneName, mode); }
                 return loaded;
             };
             return op;

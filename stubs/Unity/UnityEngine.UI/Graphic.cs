@@ -15,7 +15,7 @@ namespace UnityEngine.UI
         public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
         public RectTransform rectTransform => (RectTransform)transform;
         public virtual Material defaultMaterial => defaultUIMaterial ??= new Material();
-        public virtual Material material { get => m_Material ? m_Material : defaultMaterial; set => m_Material = value; }
+        public virtual Material material => m_Material ? m_Material : defaultMaterial;
         public virtual Material materialForRendering => material;
         public virtual void SetAllDirty() { }
     }

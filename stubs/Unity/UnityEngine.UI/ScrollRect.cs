@@ -26,7 +26,7 @@ namespace UnityEngine.UI
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
         public ScrollRectEvent onValueChanged => m_OnValueChanged;
-        public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set { Hook(false); m_HorizontalScrollbar = value; Hook(onEnabled); } }
+        public Scrollbar horizontalScrollbar => m_HorizontalScrollbar;
         public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set { Hook(false); m_VerticalScrollbar = value; Hook(onEnabled); } }
 
         RectTransform viewRect => m_Viewport ? m_Viewport : (RectTransform)transform;
@@ -67,11 +67,7 @@ namespace UnityEngine.UI
         }
 
         public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(value, 1); }
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(GetNormalized(0), GetNormalized(1));
-            set { SetNormalized(value.x, 0); SetNormalized(value.y, 1); }
-        }
+        public Vector2 normalizedPosition => new Vector2(GetNormalized(0), GetNormalized(1));
 
         void SetHorizontal(float value) => SetNormalized(value, 0);
         void SetVertical(float value) => SetNormalized(value, 1);

@@ -59,7 +59,7 @@ namespace UnityEngine.UI
         [SerializeField] bool m_AllowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+        public bool allowSwitchOff => m_AllowSwitchOff;
         public bool AnyTogglesOn() => toggles.Exists(t => t.isOn);
         internal bool AnyOtherOn(Toggle toggle) => toggles.Exists(t => t != toggle && t.isOn);
 

@@ -116,7 +116,6 @@ namespace UnityEngine
         internal Func<bool> check;
         bool finished;
         public AsyncOperation() => Engine.operations.Add(this);
-        public bool allowSceneActivation { get; set; } = true;
         public bool isDone
         {
             get

@@ -12,7 +12,7 @@ namespace UnityEngine
         Material instance;
         [field: SerializeField] public bool enabled { get; set; } = true;
         /// <summary>This renderer's own material, made on first use.</summary>
-        public Material material { get => instance ??= new Material(); set => instance = value; }
+        public Material material => instance ??= new Material();
         /// <summary>No meshes are measured: a renderer covers the unit box of its transform (position and lossy scale).</summary>
         public virtual Bounds bounds => new(transform.position, transform.lossyScale);
     }
@@ -78,7 +78,7 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         [SerializeField] Mesh meshValue;
-        public Mesh mesh { get => meshValue ??= new Mesh(); set => meshValue = value; }
+        public Mesh mesh => meshValue ??= new Mesh();
     }
 
     public class Texture : Object
@@ -175,9 +175,9 @@ namespace UnityEngine
         /// <summary>The first enabled camera, in an active object, tagged "MainCamera"; null if none.</summary>
         public static Camera main => Array.Find(FindObjectsOfType<Camera>(), c => c.CompareTag("MainCamera"));
 
-        [field: SerializeField] public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
         [field: SerializeField] public bool orthographic { get; set; }
-        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
+        public float orthographicSize { get; } = 5f;
         [field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
         [field: SerializeField] public int cullingMask { get; set; } = -1;
         [field: SerializeField] public RenderTexture targetTexture { get; set; }
