@@ -41,7 +41,7 @@ namespace UnityEngine
             var chain = new Stack<Type>();
             for (var t = type; t != null && t != typeof(object) && !(t.Assembly == typeof(Object).Assembly && typeof(Object).IsAssignableFrom(t)); t = t.BaseType) chain.Push(t);
             return chain.SelectMany(t => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
+                .Where(f => Object.IsSerialized(f) && Serializable(f.FieldType))
                 .GroupBy(f => f.Name).Select(g => g.First());
         }
 
