@@ -39,7 +39,7 @@ namespace UnityEngine.Networking
         {
             Interlocked.Increment(ref Engine.pendingIO);
             var task = Exchange();
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             op.check = () =>
             {
                 if (!task.IsCompleted) return false;
@@ -77,8 +77,5 @@ namespace UnityEngine.Networking
         public void Dispose() => cancel.Cancel();
     }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 }
