@@ -25,7 +25,7 @@ namespace UnityEngine.UI
 
         bool InActiveGroup => m_Group && m_Group.isActiveAndEnabled && IsActive();
 
-        void Set(bool value, bool sendCallback)
+        internal void Set(bool value, bool sendCallback)
         {
             if (m_IsOn == value) return;
             // The last toggle on in a group that does not allow switching off stays on.
@@ -66,20 +66,14 @@ namespace UnityEngine.UI
         internal void NotifyToggleOn(Toggle toggle, bool sendCallback)
         {
             foreach (var t in toggles.ToArray())
-                if (t != toggle)
-                {
-                    if (sendCallback) t.isOn = false;
-                    else t.SetIsOnWithoutNotify(false);
-                }
+                if (t != toggle) t.Set(false, sendCallback);
         }
 
         public void SetAllTogglesOff(bool sendCallback = true)
         {
             bool old = m_AllowSwitchOff;
             m_AllowSwitchOff = true;
-            foreach (var t in toggles.ToArray())
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
+            foreach (var t in toggles.ToArray()) t.Set(false, sendCallback);
             m_AllowSwitchOff = old;
         }
     }
