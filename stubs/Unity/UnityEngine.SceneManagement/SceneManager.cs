@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.SceneManagement: scenes load empty (no scene files exist); a single load destroys the other scenes' objects except DontDestroyOnLoad ones.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
