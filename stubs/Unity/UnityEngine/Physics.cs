@@ -41,7 +41,7 @@ namespace UnityEngine
     }
 
     [Flags]
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Above = 2, Below = 4 }
 
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
