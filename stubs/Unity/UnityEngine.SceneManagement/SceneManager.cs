@@ -65,7 +65,7 @@ namespace UnityEngine.SceneManagement
             return nextHandle;
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Load(sceneName, mode);
+        public static void LoadScene(string sceneName) => Load(sceneName, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {

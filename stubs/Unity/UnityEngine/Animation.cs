@@ -21,7 +21,7 @@ namespace UnityEngine
         }
 
         // Layer -1 (any layer) is taken as layer 0. The state holds until the next Play or CrossFade: no transitions run.
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => states[Math.Max(layer, 0)] = stateName;
+        public void Play(string stateName, int layer = -1) => states[Math.Max(layer, 0)] = stateName;
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) =>
             Play(stateName, layer);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new(states.GetValueOrDefault(layerIndex));

@@ -13,8 +13,7 @@ namespace UnityEngine
     {
         static readonly JsonSerializerSettings settings = new() { ContractResolver = new Resolver(), DateParseHandling = DateParseHandling.None };
 
-        public static string ToJson(object obj, bool prettyPrint = false) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+        public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, Formatting.None, settings);
 
         public static T FromJson<T>(string json)
         {
