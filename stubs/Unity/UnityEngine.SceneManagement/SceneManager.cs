@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.SceneManagement: scenes load empty (no scene files exist); a single load destroys the other scenes' objects except DontDestroyOnLoad ones.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Events;
@@ -14,7 +13,6 @@ namespace UnityEngine.SceneManagement
         public int handle { get; }
         SceneManager.Data data => SceneManager.scenes.TryGetValue(handle, out var d) ? d : null;
         public string name => data?.name;
-        public int buildIndex => -1;
         public bool isLoaded => data?.loaded ?? false;
         public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects()
@@ -22,7 +20,6 @@ namespace UnityEngine.SceneManagement
             int h = handle;
             return Engine.gameObjects.Where(g => g.transform.parent == null && g.sceneHandle == h).ToArray();
         }
-        public int rootCount => GetRootGameObjects().Length;
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public override bool Equals(object o) => o is Scene s && s.handle == handle;
@@ -40,9 +37,7 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => scenes.Keys.Count(h => h != dontDestroyOnLoadHandle);
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
-        public static Scene GetSceneAt(int index) => new Scene(scenes.Keys.Where(h => h != dontDestroyOnLoadHandle).ElementAt(index));
         public static Scene GetSceneByName(string name) => new Scene(scenes.FirstOrDefault(p => p.Value.name == name && p.Key != dontDestroyOnLoadHandle).Key);
 
         public static bool SetActiveScene(Scene scene)
@@ -70,7 +65,7 @@ namespace UnityEngine.SceneManagement
             return nextHandle;
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Load(sceneName, mode);
+        public static void LoadScene(string sceneName) => Load(sceneName, LoadSceneMode.Single);
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
@@ -79,7 +74,7 @@ namespace UnityEngine.SceneManagement
             bool loaded = false;
             op.check = () =>
             {
-                if (!loaded && op.allowSceneActivation && Time.frameCount > frame) { loaded = true; Load(sceneName, mode); }
+                if (!loaded && Time.frameCount > frame) { loaded = true; Load(sceneName, mode); }
                 return loaded;
             };
             return op;
@@ -90,7 +85,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
                 foreach (var handle in scenes.Keys.Where(h => h != dontDestroyOnLoadHandle).ToArray()) Unload(handle);
             var scene = new Scene(Add(sceneName));
-            Time.levelLoadTime = Time.time;
             if (mode == LoadSceneMode.Single) SetActiveScene(scene);
             sceneLoaded?.Invoke(scene, mode);
             return scene;

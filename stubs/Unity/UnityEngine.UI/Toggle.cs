@@ -25,7 +25,7 @@ namespace UnityEngine.UI
 
         bool InActiveGroup => m_Group && m_Group.isActiveAndEnabled && IsActive();
 
-        void Set(bool value, bool sendCallback)
+        internal void Set(bool value, bool sendCallback)
         {
             if (m_IsOn == value) return;
             // The last toggle on in a group that does not allow switching off stays on.
@@ -59,27 +59,21 @@ namespace UnityEngine.UI
         [SerializeField] bool m_AllowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+        public bool allowSwitchOff => m_AllowSwitchOff;
         public bool AnyTogglesOn() => toggles.Exists(t => t.isOn);
         internal bool AnyOtherOn(Toggle toggle) => toggles.Exists(t => t != toggle && t.isOn);
 
         internal void NotifyToggleOn(Toggle toggle, bool sendCallback)
         {
             foreach (var t in toggles.ToArray())
-                if (t != toggle)
-                {
-                    if (sendCallback) t.isOn = false;
-                    else t.SetIsOnWithoutNotify(false);
-                }
+                if (t != toggle) t.Set(false, sendCallback);
         }
 
         public void SetAllTogglesOff(bool sendCallback = true)
         {
             bool old = m_AllowSwitchOff;
             m_AllowSwitchOff = true;
-            foreach (var t in toggles.ToArray())
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
+            foreach (var t in toggles.ToArray()) t.Set(false, sendCallback);
             m_AllowSwitchOff = old;
         }
     }

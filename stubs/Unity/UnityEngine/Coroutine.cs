@@ -10,7 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Func<bool> wait;
         internal bool endOfFrame, done;
@@ -19,7 +18,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
         }
 
@@ -89,7 +87,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -119,9 +116,6 @@ namespace UnityEngine
         internal Func<bool> check;
         bool finished;
         public AsyncOperation() => Engine.operations.Add(this);
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public float progress => isDone ? 1f : 0.9f;
         public bool isDone
         {
             get

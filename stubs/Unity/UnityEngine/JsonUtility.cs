@@ -13,8 +13,7 @@ namespace UnityEngine
     {
         static readonly JsonSerializerSettings settings = new() { ContractResolver = new Resolver(), DateParseHandling = DateParseHandling.None };
 
-        public static string ToJson(object obj, bool prettyPrint = false) =>
-            obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
+        public static string ToJson(object obj) => obj == null ? "" : JsonConvert.SerializeObject(obj, Formatting.None, settings);
 
         public static T FromJson<T>(string json)
         {
@@ -41,7 +40,7 @@ namespace UnityEngine
             var chain = new Stack<Type>();
             for (var t = type; t != null && t != typeof(object) && !(t.Assembly == typeof(Object).Assembly && typeof(Object).IsAssignableFrom(t)); t = t.BaseType) chain.Push(t);
             return chain.SelectMany(t => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))
+                .Where(f => Object.IsSerialized(f) && Serializable(f.FieldType))
                 .GroupBy(f => f.Name).Select(g => g.First());
         }
 
