@@ -30,9 +30,7 @@ public class ArcadeTests : World
 
     static void MiniGameAudio()
     {
-        var sound = Make<SoundManager>(active: false);
-        sound.Set("sfxSource", sound.gameObject.AddComponent<AudioSource>()).Set("musicSource", sound.gameObject.AddComponent<AudioSource>());
-        sound.gameObject.SetActive(true);
+        Sounds();
         Make<MiniGameAudioManager>();
     }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ralriro.belterio.exercises;
-using ralriro.belterio.managers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -39,7 +38,7 @@ public abstract class ExerciseSceneWorld : World
         var level = ScriptableObject.CreateInstance<ExerciseLevel>();
         level.units.Add(unit);
         Add<ExerciseManager>("levels", L(level));
-        Add<SoundManager>();
+        Sounds();
         Add<AudioManager>("themeSource", theme = New<AudioSource>(), "spellingSource", spelling = New<AudioSource>());
         New<EventSystem>();
         var ui = Go("UI").AddComponent<UIUtilities>();
@@ -119,16 +118,10 @@ public abstract class ExerciseSceneWorld : World
         Enumerable.Range(0, n).Select(i => { var p = New<Transform>(); p.position = new Vector3(i * 200, 0); return p; }).ToList();
 
     /// <summary>The list for T's field: a row per object, with its properties' values, the rest Filled.</summary>
-    protected static IList Rows<T>(string field, params object[] rows)
+    protected static new IList Rows<T>(string field, params object[] rows)
     {
-        var type = typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FieldType;
-        var list = (IList)Activator.CreateInstance(type);
-        foreach (var r in rows)
-        {
-            var o = Activator.CreateInstance(type.GetGenericArguments()[0], true);
-            foreach (var p in r.GetType().GetProperties()) o.Set(p.Name, p.GetValue(r));
-            list.Add(Fill(o));
-        }
+        var list = World.Rows<T>(field, rows);
+        foreach (var o in list) Fill(o);
         return list;
     }
 

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using ralriro.belterio.classroom;
 using ralriro.belterio.db;
@@ -68,17 +66,6 @@ public class ExerciseTests : World
             Asset<ExerciseUnit>(u => u.sessions.AddRange(new[] { Session("U1-Session1", "A", "V"), Session("U1-Session2 (review)", "B", "D") })),
             Asset<ExerciseUnit>(u => u.sessions.Add(Session("U2-Session1", "C"))) })) };
         manager.gameObject.SetActive(true);
-        return manager;
-    }
-
-    static SoundManager Sounds(params (SoundType type, AudioClip clip)[] clips)
-    {
-        var manager = Make<SoundManager>(active: false);
-        var entry = typeof(SoundManager).GetNestedType("Sound", BindingFlags.NonPublic);
-        var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(entry));
-        foreach (var (type, clip) in clips) list.Add(Activator.CreateInstance(entry).Set("type", type).Set("clip", clip));
-        manager.Set("musicSource", manager.gameObject.AddComponent<AudioSource>())
-            .Set("sfxSource", manager.gameObject.AddComponent<AudioSource>()).Set("sounds", list).gameObject.SetActive(true);
         return manager;
     }
 
@@ -207,7 +194,7 @@ public class ExerciseTests : World
         Curriculum().SetIndex((0, 0, 1, 0));
         Catalog("B");
         File.WriteAllBytes(Path.Combine(dataPath, "V.mp4"), new byte[1]);
-        var sfx = Sounds((SoundType.GameConsole, Clip(1))).GetComponents<AudioSource>()[1];
+        var sfx = Sounds(SoundType.GameConsole).sfx;
         var video = Game().mainUI.videoUI;
         Make<PlayerController>().enabled = false;
         var signals = Signals();
@@ -257,7 +244,7 @@ public class ExerciseTests : World
         var asset = Path.Combine(dataPath, "Song.mp4");
         File.WriteAllBytes(asset, new byte[] { 1, 2, 3 });
         Application.persistentDataPath = Directory.CreateDirectory(Path.Combine(dataPath, "cache")).FullName;
-        var music = Sounds((SoundType.Music, Clip(60))).GetComponent<AudioSource>();
+        var music = Sounds(SoundType.Music).music;
         music.clip = Clip(60);
         music.Play();
         var video = Game().mainUI.videoUI;

@@ -1,8 +1,5 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ralriro.belterio.characters.npc;
 using ralriro.belterio.characters.npc.types;
 using ralriro.belterio.characters.other;
@@ -36,12 +33,7 @@ public class InteractionTests : World
         SaveLoadManager.LoadGame(null);
         SaveLoadManager.data.currentGameSessionData = new GameSessionData();
         SignalControl.GameSignal.AddListener(signals.Add);
-        var sm = Make<SoundManager>(active: false);
-        var type = typeof(SoundManager).GetNestedType("Sound", BindingFlags.NonPublic);
-        var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type));
-        foreach (var s in sounds) list.Add(Activator.CreateInstance(type, true).Set("type", s).Set("clip", AudioClip.Create(s + "", 50, 1, 1000, false)));
-        sm.Set("sfxSource", sfx = sm.gameObject.AddComponent<AudioSource>()).Set("musicSource", sm.gameObject.AddComponent<AudioSource>()).Set("sounds", list);
-        sm.gameObject.SetActive(true);
+        sfx = Sounds(sounds).sfx;
         Make<EventSystem>();
 
         var gm = Make<GameManager>(active: false);

@@ -1,8 +1,5 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ralriro.belterio.db;
 using ralriro.belterio.DTOs;
 using ralriro.belterio.exercises;
@@ -52,14 +49,6 @@ public class MissionTests : World
         return m;
     }
 
-    static IList Entries(Type owner, string type, params (string field, object value)[] entries)
-    {
-        var t = owner.GetNestedType(type, BindingFlags.NonPublic);
-        var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(t));
-        foreach (var (field, value) in entries) list.Add(Activator.CreateInstance(t).Set(field, value));
-        return list;
-    }
-
     static TextMeshProUGUI Text(Component parent, string name) => Make<TextMeshProUGUI>(name, parent);
     static GameObject Child(Component parent, string name, bool active = true) => Make<RectTransform>(name, parent, active).gameObject;
 
@@ -71,9 +60,7 @@ public class MissionTests : World
         SaveLoadManager.data.currentGameSessionData = session;
         SignalControl.GameSignal.AddListener(signals.Add);
 
-        var sound = Make<SoundManager>("SoundManager", active: false);
-        sound.Set("musicSource", sound.gameObject.AddComponent<AudioSource>()).Set("sfxSource", sound.gameObject.AddComponent<AudioSource>())
-            .Set("sounds", Entries(typeof(SoundManager), "Sound")).gameObject.SetActive(true);
+        Sounds();
 
         game = Make<GameManager>("GameManager", active: false);
         Make<EventSystem>("EventSystem", game);
@@ -81,7 +68,7 @@ public class MissionTests : World
         var popup = Make<FloatingPopup>("Popup", prefabs);
         popup.Set("Title", Text(popup, "Title")).Set("Text", Text(popup, "Text")).Set("Background", popup.gameObject.AddComponent<Image>())
             .Set("fadeTime", 0.1f).Set("stayTime", 0.5f).Set("sound", SoundType.None);
-        var ui = game.mainUI = Make<MainUI>("MainUI", game).Set("popupPrefabs", Entries(typeof(MainUI), "PopupPrefab", ("prefab", popup)));
+        var ui = game.mainUI = Make<MainUI>("MainUI", game).Set("popupPrefabs", Rows<MainUI>("popupPrefabs", new { prefab = popup }));
         var dialogue = Make<ralriro.belterio.main.DialogueUI>("Dialogue", ui);
         ui.dialogueUi = dialogue.Set("dialoguePanel", Child(dialogue, "Panel")).Set("choicesPanel", Child(dialogue, "Choices"))
             .Set("speakerName", Text(dialogue, "Speaker")).Set("dialogueText", Text(dialogue, "Line")).Set("playerChoices", new List<Button>());

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ralriro.belterio.characters.other;
 using ralriro.belterio.data.appearance;
 using ralriro.belterio.data.inventory;
@@ -155,7 +153,7 @@ public class ShopTests : World
         {
             var root = Make<MeshRenderer>(g, avatar);
             List<GameObject> Parts(string p, int n) => Enumerable.Range(0, n).Select(i => Make<MeshRenderer>(g + p + i, root).gameObject).ToList();
-            return Of(TypeOf(avatar, "boyBody"), "root", root.gameObject, "skin", root, "eyes", Parts("eye", 3), "tops", Parts("top", 2), "clothes", Parts("clothes", 2));
+            return Rows<AvatarAppearance>("boyBody", new { root = root.gameObject, skin = root, eyes = Parts("eye", 3), tops = Parts("top", 2), clothes = Parts("clothes", 2) })[0];
         }
         avatar.Set("boyBody", Body("boy")).Set("girlBody", Body("girl")).Set("skinColors", new[] { Color.white, Color.yellow, Color.black });
         avatar.gameObject.SetActive(true);
@@ -291,13 +289,12 @@ public class ShopTests : World
     static ShopDesk ShopScene(int tokens)
     {
         Game(tokens);
-        var audio = Make<AudioSource>("Sound", null, false);
-        SetList(audio.gameObject.AddComponent<SoundManager>().Set("sfxSource", audio), "sounds").gameObject.SetActive(true);
+        Sounds();
         Make<FeatureUnlock>();
         var prefabs = Make<RectTransform>("Prefabs", null, false);
         var popup = Make<Image>("Popup", prefabs);
         var hud = Make<MainUI>("HUD", null, false);
-        SetList(hud, "popupPrefabs", new object[] { "type", PopupType.Warning, "prefab", popup.gameObject.AddComponent<FloatingPopup>().Set("Background", popup).Set("Text", Make<TextMeshProUGUI>("PopupText", popup)) });
+        hud.Set("popupPrefabs", Rows<MainUI>("popupPrefabs", new { type = PopupType.Warning, prefab = popup.gameObject.AddComponent<FloatingPopup>().Set("Background", popup).Set("Text", Make<TextMeshProUGUI>("PopupText", popup)) }));
         hud.gameObject.SetActive(true);
         GameManager.instance.mainUI = hud;
         var button = Make<Image>("ItemButton", prefabs).gameObject.AddComponent<Button>();
@@ -311,7 +308,7 @@ public class ShopTests : World
             .Set("shopImage", Make<Image>("ShopIcon", panel)).Set("playerToken", Make<TextMeshProUGUI>("Tokens", panel)).Set("buttonPrefab", item).gameObject.SetActive(true);
         var shop = Make<Shop>("Shop");
         (shop.shopName, shop.shopIcon, shop.items) = ("Fashion", new Sprite(), new List<ShopItem> { Item<ShopItem>("Hat", 20), Item<ShopItem>("Bookcase", 10) });
-        SetList(shop, "lockedItemsLists", new object[] { "key", "isDormitoryUnlocked", "items", new List<ShopItem> { Item<ShopItem>("Lamp", 40) } });
+        shop.Set("lockedItemsLists", Rows<Shop>("lockedItemsLists", new { key = "isDormitoryUnlocked", items = new List<ShopItem> { Item<ShopItem>("Lamp", 40) } }));
         var view = new GameObject("DeskView").transform;
         view.SetPositionAndRotation(new Vector3(5, 2, 5), Quaternion.Euler(0, 90, 0));
         var desk = Make<ShopDesk>("Desk", null, false).Set("shop", shop).Set("cameraPosition", view)
@@ -358,7 +355,7 @@ public class ShopTests : World
             image.gameObject.AddComponent<EquipmentSlotUI>().Set("image", image);
         }
         ui.Set("basePanel", panel.gameObject).Set("closeButton", Make<Button>("Close", panel)).Set("slotPrefab", slot.gameObject.AddComponent<EquipmentSlotUI>().Set("image", slot));
-        SetList(ui, "slotPanels", new object[] { "type", PlayerVisualType.Clothes, "content", Make<ToggleGroup>("Clothes", panel).transform }).gameObject.SetActive(true);
+        ui.Set("slotPanels", Rows<AvatarUI>("slotPanels", new { type = PlayerVisualType.Clothes, content = Make<ToggleGroup>("Clothes", panel).transform })).gameObject.SetActive(true);
         return ui;
     }
 
@@ -376,20 +373,4 @@ public class ShopTests : World
     static void Click(Component control) => ((IPointerClickHandler)control).OnPointerClick(new PointerEventData(EventSystem.current));
 
     static void Click(string name) => Click(GameObject.Find(name).GetComponent<Selectable>());
-
-    static Type TypeOf(object owner, string field) => owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FieldType;
-
-    static object Of(Type type, params object[] fields)
-    {
-        var o = Activator.CreateInstance(type, true);
-        for (int i = 0; i < fields.Length; i += 2) o.Set((string)fields[i], fields[i + 1]);
-        return o;
-    }
-
-    static T SetList<T>(T owner, string field, params object[][] entries) where T : class
-    {
-        var list = (IList)Activator.CreateInstance(TypeOf(owner, field));
-        foreach (var e in entries) list.Add(Of(list.GetType().GetGenericArguments()[0], e));
-        return owner.Set(field, list);
-    }
 }

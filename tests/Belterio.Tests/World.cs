@@ -5,6 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using ralriro.belterio.db;
+using ralriro.belterio.managers;
 using UnityEngine;
 using Xunit;
 
@@ -94,5 +96,32 @@ public abstract class World : IDisposable
         go.SetActive(active);
         if (parent) go.transform.SetParent(parent.transform, false);
         return go.AddComponent<T>();
+    }
+
+    /// <summary>The value of T's serialized field of entries of a nested class (a List, an array, or a list holding the single entry): a row per object, its properties set as the fields of that name.</summary>
+    protected static IList Rows<T>(string field, params object[] rows)
+    {
+        var type = typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FieldType;
+        var row = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : type;
+        var array = Array.CreateInstance(row, rows.Length);
+        for (int i = 0; i < rows.Length; i++)
+        {
+            var o = Activator.CreateInstance(row, true);
+            foreach (var p in rows[i].GetType().GetProperties()) o.Set(p.Name, p.GetValue(rows[i]));
+            array.SetValue(o, i);
+        }
+        return type.IsArray ? array : (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(row), array);
+    }
+
+    /// <summary>The persistent sound manager, its music source looping, with a 0.05 s clip per given sound.</summary>
+    protected static (AudioSource music, AudioSource sfx) Sounds(params SoundType[] types)
+    {
+        var manager = Make<SoundManager>(active: false);
+        var (music, sfx) = (manager.gameObject.AddComponent<AudioSource>(), manager.gameObject.AddComponent<AudioSource>());
+        music.loop = true;
+        manager.Set("musicSource", music).Set("sfxSource", sfx)
+            .Set("sounds", Rows<SoundManager>("sounds", types.Select(t => new { type = t, clip = AudioClip.Create(t + "", 5, 1, 100, false) }).ToArray()));
+        manager.gameObject.SetActive(true);
+        return (music, sfx);
     }
 }

@@ -1,14 +1,11 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Opsive.UltimateCharacterController.Game;
 using ralriro.belterio.characters.other;
 using ralriro.belterio.classroom;
 using ralriro.belterio.db;
-using ralriro.belterio.DTOs;
 using ralriro.belterio.interactions;
 using ralriro.belterio.interactions.location;
 using ralriro.belterio.main;
@@ -27,7 +24,6 @@ using Xunit;
 public class WorldTests : World
 {
     readonly List<string> signals = new();
-    AudioSource music, sfx;
     TextMeshProUGUI prompt;
 
     public WorldTests() => SignalControl.GameSignal.AddListener(signals.Add);
@@ -47,41 +43,12 @@ public class WorldTests : World
 
     static AnimationCurve Line(float from, float to) => new() { keys = new[] { new Keyframe(0, from, to - from, to - from), new Keyframe(1, to, to - from, to - from) } };
 
-    /// <summary>A serialized list (or array) of the owner's private nested type, each entry from field/value pairs.</summary>
-    static object Entries(Type owner, string type, bool array, params object[][] entries)
-    {
-        var t = owner.GetNestedType(type, BindingFlags.NonPublic);
-        var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(t));
-        foreach (var fields in entries)
-        {
-            var entry = Activator.CreateInstance(t);
-            for (int i = 0; i < fields.Length; i += 2) entry.Set((string)fields[i], fields[i + 1]);
-            list.Add(entry);
-        }
-        if (!array) return list;
-        var copy = Array.CreateInstance(t, list.Count);
-        list.CopyTo(copy, 0);
-        return copy;
-    }
-
     static GameSessionData Session(int mission = 0)
     {
         SaveLoadManager.LoadGame(new GameData());
         var session = new GameSessionData { sessionName = "M1", missionData = { currentMissionID = mission } };
         SaveLoadManager.data.gameSessionDatas.Add(session);
         return SaveLoadManager.data.currentGameSessionData = session;
-    }
-
-    /// <summary>The persistent sound manager, with a one-second clip for each given sound.</summary>
-    void Sounds(params SoundType[] types)
-    {
-        var manager = Make<SoundManager>(active: false);
-        music = manager.gameObject.AddComponent<AudioSource>();
-        music.loop = true;
-        sfx = Make<AudioSource>("Sfx", manager);
-        var sounds = types.Select(t => new object[] { "type", t, "clip", AudioClip.Create(t.ToString(), 100, 1, 100, false) }).ToArray();
-        manager.Set("musicSource", music).Set("sfxSource", sfx).Set("sounds", Entries(typeof(SoundManager), "Sound", false, sounds));
-        manager.gameObject.SetActive(true);
     }
 
     /// <summary>The persistent game root of the world scenes: player, dialogue, joystick, interaction prompt and HUD; woken by the caller.</summary>
@@ -106,7 +73,7 @@ public class WorldTests : World
     {
         var panel = Make<RectTransform>("AvatarPanel", gm, false);
         var avatar = Make<AvatarUI>(null, gm).Set("basePanel", panel.gameObject).Set("closeButton", Make<Button>("Close", panel))
-            .Set("slotPanels", Entries(typeof(AvatarUI), "SlotPanel", false));
+            .Set("slotPanels", Rows<AvatarUI>("slotPanels"));
         Make<PlayerEquipmentManager>(null, gm).enabled = false;
         var node = ScriptableObject.CreateInstance<WaitForEventNode>();
         node.EventID = "go";
@@ -143,13 +110,13 @@ public class WorldTests : World
             .Set("toggleGroup", group).Set("launch", Make<Button>("Launch", panel)).Set("close", Make<Button>(null, panel));
     }
 
-    static LoadingPanel Loading(GameManager gm, params object[][] images)
+    static LoadingPanel Loading(GameManager gm, params object[] images)
     {
         var panel = Make<LoadingPanel>(null, gm);
         Make<CanvasGroup>(null, panel);
         Make<Image>(null, panel);
         return panel.Set("showTime", .5f).Set("hideTime", .5f).Set("showCurve", Line(0, 1)).Set("hideCurve", Line(1, 0))
-            .Set("loadingImages", Entries(typeof(LoadingPanel), "LoadingImages", true, images));
+            .Set("loadingImages", Rows<LoadingPanel>("loadingImages", images));
     }
 
     static RocketLauncherCutscene Rocket()
@@ -305,7 +272,7 @@ public class WorldTests : World
         var gm = Hud();
         Travel(gm);
         var picture = new Sprite();
-        var panel = Loading(gm, new object[] { "location", Location.Lab, "image", picture });
+        var panel = Loading(gm, new { location = Location.Lab, image = picture });
         gm.gameObject.SetActive(true);
         var (group, image) = (panel.GetComponentInChildren<CanvasGroup>(), panel.GetComponentInChildren<Image>());
         Engine.Frame();
@@ -325,7 +292,7 @@ public class WorldTests : World
         var session = Session();
         var gm = Hud();
         gm.gameObject.SetActive(true);
-        Sounds(SoundType.Door);
+        var sfx = Sounds(SoundType.Door).sfx;
         var door = Door(Location.OutsideCampus, Location.Lab, Vector3.forward);
         OnLoad("Lab", () => Door(Location.Lab, Location.OutsideCampus, default, new Vector3(5, 0, 5)).spawnAngles = new Vector3(0, 90, 0));
         Engine.Frame();
@@ -349,7 +316,7 @@ public class WorldTests : World
         prefab.gameObject.AddComponent<NavMeshAgent>();
         Make<PetManager>(null, gm).Set("petPrefabs", new List<Pet> { prefab.gameObject.AddComponent<Pet>() });
         gm.gameObject.SetActive(true);
-        Sounds(SoundType.Teleport);
+        var sfx = Sounds(SoundType.Teleport).sfx;
         SaveLoadManager.data.characterData.inventoryData.currentPetId = "Cat";
         LocationManager.OnInitialized();
         var pet = UnityEngine.Object.FindObjectOfType<Pet>().transform;
@@ -419,7 +386,7 @@ public class WorldTests : World
     {
         Session();
         var gm = Hud();
-        Sounds(SoundType.ButtonMap);
+        var sfx = Sounds(SoundType.ButtonMap).sfx;
         var map = Make<WorldMapUI>(null, gm);
         map.gameObject.AddComponent<Canvas>();
         var raycaster = map.gameObject.AddComponent<GraphicRaycaster>();
@@ -527,7 +494,7 @@ public class WorldTests : World
         Make<ServerControl>();
         Session();
         var gm = Hud();
-        Sounds(SoundType.ButtonOptions);
+        var (music, sfx) = Sounds(SoundType.ButtonOptions);
         var options = Make<OptionsUI>(null, gm);
         var panel = Make<RectTransform>("OptionsPanel", options, false);
         Slider Slider() => Make<Slider>(null, panel).Set("m_MaxValue", 10f).Set("m_Value", 10f);
@@ -559,7 +526,7 @@ public class WorldTests : World
         Session(mission: 1);
         var gm = Hud();
         Make<MissionManager>(null, gm).missions = new List<MissionID>();
-        Sounds(SoundType.ButtonTask, SoundType.Music);
+        var (music, sfx) = Sounds(SoundType.ButtonTask, SoundType.Music);
         var prefabs = Make<RectTransform>("Prefabs", null, false);
         T Popup<T>() where T : FloatingPopup
         {
@@ -572,8 +539,7 @@ public class WorldTests : World
         var bottom = Make<Image>("Bottom", assignment, false);
         assignment.Set("badgeImage", bottom).Set("bottomPanel", bottom.gameObject)
             .Set("missionBadges", new List<MissionBadges> { new(), new() { badgeSprites = new() { badge } } });
-        gm.mainUI.Set("popupPrefabs", Entries(typeof(MainUI), "PopupPrefab", false,
-            new object[] { "type", PopupType.Task, "prefab", Popup<FloatingPopup>() }, new object[] { "type", PopupType.Congrats, "prefab", assignment }));
+        gm.mainUI.Set("popupPrefabs", Rows<MainUI>("popupPrefabs", new { type = PopupType.Task, prefab = Popup<FloatingPopup>() }, new { type = PopupType.Congrats, prefab = assignment }));
         gm.gameObject.SetActive(true);
         SoundManager.instance.PlayMusic(SoundType.Music);
         var ended = new List<string>();
