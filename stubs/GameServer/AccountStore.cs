@@ -15,14 +15,14 @@ internal class AccountStore(string file)
 
     public void Load() { lock (gate) accounts = File.Exists(file) ? JsonNode.Parse(File.ReadAllText(file)).AsArray() : new(); }
 
-    /// <summary>Checks the credentials and replaces the token with a fresh one.</summary>
+    /// <summary>Checks the credentials and replaces the token with a fresh one; bad credentials answer 400 "Login failed" (401 Unauthorized is for tokens).</summary>
     public string SignIn(string email, string password)
     {
         lock (gate)
         {
             var a = Find(x => string.Equals((string)x["email"], email, StringComparison.OrdinalIgnoreCase))
-                ?? throw new HttpError(401, "No account uses this e-mail address.");
-            if ((string)a["password"] != password) throw new HttpError(401, "Wrong password.");
+                ?? throw new HttpError(400, "No account uses this e-mail address.", "Login failed");
+            if ((string)a["password"] != password) throw new HttpError(400, "Wrong password.", "Login failed");
             a["token"] = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(16));
             Save();
             return Answer(a);

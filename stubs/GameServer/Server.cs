@@ -83,8 +83,9 @@ public class Server(string dataFile, string assetsFolder)
     }
 }
 
-internal class HttpError(int status, string message) : Exception(message)
+/// <summary>An error answer: its status, and the ErrorResponse name the client shows (by default the status's own name).</summary>
+internal class HttpError(int status, string message, string name = null) : Exception(message)
 {
     public int Status => status;
-    public string Name => status switch { 400 => "BadRequest", 401 => "Unauthorized", 404 => "NotFound", _ => "InternalServerError" };
+    public string Name => name ?? status switch { 400 => "BadRequest", 401 => "Unauthorized", 404 => "NotFound", _ => "InternalServerError" };
 }

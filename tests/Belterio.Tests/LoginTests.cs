@@ -50,7 +50,7 @@ public class LoginTests : World
     public void WrongPasswordShowsTheErrorPanelAndTheRightOneSignsIn()
     {
         SignIn("player@example.com", "wrongpass1");
-        Assert.Equal("Login failed", TextOf("Header"));
+        Assert.Equal(("Login failed", "Wrong password."), (TextOf("Header"), TextOf("Message")));
         Do("click OK");
         Assert.True(GameObject.Find("LoginForm"));
         Do("type Password password123");
