@@ -371,18 +371,27 @@ public class InteractionTests : World
     }
 
     [Fact] // J31
-    public void AStepPlaysTheFloorSoundAtMostOncePerCooldown()
+    public void AStepPlaysTheSoundOfTheFloorUnderThePlayerAtMostOncePerItsCooldown()
     {
-        Game(SoundType.StepsConcrete);
-        var steps = player.gameObject.AddComponent<FootstepSoundHandler>().Set("rayOrigin", player.transform);
-        steps.PlayFootstepSound();
-        Assert.True(sfx.isPlaying);
-        Engine.RunSeconds(.1f);
-        Assert.False(sfx.isPlaying);
-        steps.PlayFootstepSound();
-        Assert.False(sfx.isPlaying);
-        Engine.RunSeconds(.12f);
-        steps.PlayFootstepSound();
-        Assert.True(sfx.isPlaying);
+        Game(SoundType.StepsSand, SoundType.StepsPianoStairs);
+        var steps = player.gameObject.AddComponent<FootstepSoundHandler>().Set("rayOrigin", player.transform).Set("layerMask", (LayerMask)1);
+        var floor = Make<MeshCollider>("Floor").gameObject.AddComponent<Floor>().Set("floorType", FloorType.Sand);
+        (floor.transform.position, floor.transform.localScale) = (new Vector3(0, -.55f, 0), new Vector3(10, 1, 10));
+        bool Step(float after)
+        {
+            Engine.RunSeconds(after);
+            steps.PlayFootstepSound();
+            return sfx.isPlaying;
+        }
+        Assert.True(Step(0));
+        Assert.False(Step(.1f));
+        Assert.False(Step(.05f));
+        floor.Set("floorType", FloorType.PianoStairs);
+        Assert.True(Step(.1f));
+        Assert.False(Step(1.5f));
+        floor.transform.position = new Vector3(20, -.55f, 0);
+        Assert.False(Step(.6f));
+        floor.transform.position = new Vector3(0, -.55f, 0);
+        Assert.True(Step(.25f));
     }
 }
