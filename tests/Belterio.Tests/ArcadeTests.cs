@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using ralriro.belterio.db;
 using ralriro.belterio.managers;
@@ -328,7 +329,16 @@ public class ArcadeTests : World
         Engine.Frame();
         Assert.Equal(.2f, scroll.verticalScrollbar.size);
 
-        Assert.Null(new IconManager().GetIcon("Planet"));
+        var icons = Directory.CreateDirectory(Path.Combine(System.AppContext.BaseDirectory, "Resources", "StoryIcons")).FullName;
+        try
+        {
+            File.WriteAllBytes(Path.Combine(icons, "Planet.png"), new byte[0]);
+            File.WriteAllBytes(Path.Combine(icons, "Rocket.jpg"), new byte[0]);
+            var manager = new IconManager();
+            Assert.Equal(("Planet", "Rocket"), (manager.GetIcon("Planet").name, manager.GetIcon("Rocket").name));
+            Assert.Null(manager.GetIcon("Moon"));
+        }
+        finally { Directory.Delete(icons, true); }
     }
 
     [Fact] // J105
