@@ -6,9 +6,10 @@ using UnityEngine;
 /// Base of the tracing exercises over the tracing book. Start finds the scene's ShapesManager by
 /// ShapesManager.shapesManagerReference (the subclass sets it first) and opens the book at
 /// letterIndex; the exercise plays totalLettersNumber entries from there, each built by
-/// CreateShape. The player traces the strokes in order: the tracing input reports each traced
-/// stroke through OnStrokeTraced, and the subclass's OnShapeComplete marks it completed and
-/// moves on to the next stroke, or to the next entry with NextShape.
+/// CreateShape. The player traces the strokes in order: each stroke's traced event (the player's
+/// drag along it) reports through OnStrokeTraced while that stroke is the one guided, and the
+/// subclass's OnShapeComplete marks it completed and moves on to the next stroke, or to the next
+/// entry with NextShape.
 /// </summary>
 public abstract class TracingGameBase : MonoBehaviour
 {
@@ -50,8 +51,8 @@ public abstract class TracingGameBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Replaces the entry under shapeParent with the book's current one and guides its first
-    /// stroke.
+    /// Replaces the entry under shapeParent with the book's current one, listens to its strokes
+    /// (a stroke traced out of turn is ignored) and guides its first stroke.
     /// </summary>
     protected virtual void CreateShape()
     {
@@ -60,6 +61,10 @@ public abstract class TracingGameBase : MonoBehaviour
             Destroy(compoundShape.gameObject);
         }
         compoundShape = Instantiate(shapesManager.GetCurrentShape().gamePrefab, shapeParent).GetComponent<CompoundShape>();
+        foreach (var stroke in compoundShape.shapes)
+        {
+            stroke.traced += () => { if (stroke == shape) OnStrokeTraced(); };
+        }
         shape = compoundShape.shapes[0];
         StartAutoTracing(shape, 1f);
     }

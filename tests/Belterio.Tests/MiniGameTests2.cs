@@ -124,11 +124,28 @@ public class MiniGameTests2 : ExerciseSceneWorld
             for (int j = 0; j < n; j++)
             {
                 var s = Make<Shape>("Stroke", letter);
-                (s.content, s.animator, s.clip) = (Make<Image>(null, s).transform, s.gameObject.AddComponent<Animator>(), Clip());
+                (s.content, s.animator, s.clip) = (Make<Image>(null, letter).transform, s.gameObject.AddComponent<Animator>(), Clip());
+                foreach (var (x, y) in new[] { (0, 0), (100, 0), (100, 100) }) Make<RectTransform>(null, s).localPosition = new Vector3(x + 200 * j, y);
                 letter.shapes.Add(s);
             }
             return new ShapesManager.Shape { picture = Spr(letter.name), gamePrefab = letter.gameObject };
         }).ToList();
+    }
+
+    /// <summary>Drags along the stroke through the given points of its path (all by default), each time by way of the segment's middle moved by the detour.</summary>
+    static void Trace(Shape stroke, Vector2 detour = default, params int[] points)
+    {
+        Vector2 At(int i) => stroke.transform.GetChild(i).position;
+        var e = Pointer();
+        e.position = At(0);
+        stroke.OnBeginDrag(e);
+        foreach (var i in points.Length > 0 ? points : Enumerable.Range(0, stroke.transform.childCount))
+            foreach (var p in new[] { (e.position + At(i)) / 2 + detour, At(i) })
+            {
+                e.position = p;
+                stroke.OnDrag(e);
+            }
+        stroke.OnEndDrag(e);
     }
 
     [Fact] // J85
@@ -137,21 +154,25 @@ public class MiniGameTests2 : ExerciseSceneWorld
         Scene();
         Book(1, 2, 1);
         var (parent, hand, beeny, picture) = (Make<RectTransform>(), Make<RectTransform>(null, null, false), New<HeroObject>(), New<Image>());
-        var g = Begin(Add<SpaceTravelFunctions>("shapeParent", parent, "letterIndex", 1, "totalLettersNumber", 2, "hideShapeImageOnComplete", true,
+        Begin(Add<SpaceTravelFunctions>("shapeParent", parent, "letterIndex", 1, "totalLettersNumber", 2, "hideShapeImageOnComplete", true,
             "hand", hand, "beeny", beeny, "shapePicture", picture));
         Assert.True(Playing(beeny, "Enter") && picture.sprite.name == "B");
         var b = parent.GetComponentInChildren<CompoundShape>();
-        g.OnStrokeTraced();
+        Trace(b.shapes[1]);
+        Trace(b.shapes[0], new Vector2(0, 40));
+        Trace(b.shapes[0], points: new[] { 0, 1 });
+        Assert.False(b.shapes[0].completed);
+        Trace(b.shapes[0]);
         Assert.True(b.shapes[0].completed && !b.shapes[1].completed);
         Engine.RunSeconds(1.1f);
         Assert.Equal(b.shapes[1].transform.position, hand.position);
-        g.OnStrokeTraced();
-        g.OnStrokeTraced();
+        Trace(b.shapes[1]);
+        Trace(b.shapes[1]);
         Assert.Equal(2, AudioSources.instance.played.Count);
         Assert.False(hand.gameObject.activeSelf || b.shapes[1].content.GetComponent<Image>().enabled);
         Engine.RunSeconds(9.7f);
         Assert.Equal(("C", "C(Clone)", 1), (picture.sprite.name, parent.GetChild(0).name, parent.childCount));
-        g.OnStrokeTraced();
+        Trace(parent.GetComponentInChildren<Shape>());
         Engine.RunSeconds(9.5f);
         Assert.False(Won);
         Engine.RunSeconds(0.2f);
@@ -176,7 +197,7 @@ public class MiniGameTests2 : ExerciseSceneWorld
         foreach (var w in new[] { "apple", "ball" })
         {
             Engine.RunSeconds(1);
-            g.OnStrokeTraced();
+            Trace(parent.GetComponentInChildren<Shape>());
             Engine.RunSeconds(4);
             Assert.True(Playing(rocket, "Rocket Transition") && parent.childCount == 0);
             Engine.RunSeconds(2.7f);
