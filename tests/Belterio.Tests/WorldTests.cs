@@ -392,12 +392,16 @@ public class WorldTests : World
         var raycaster = map.gameObject.AddComponent<GraphicRaycaster>();
         var place = Make<Toggle>("LabPlace", map).gameObject.AddComponent<MapLocation_OuterButtonUI>();
         var go = Make<Image>("Go", place);
-        place.Set("targetLocation", Location.Lab).Set("line", Make<Image>(null, place)).Set("innerButton", go.gameObject.AddComponent<Button>())
+        place.Set("targetLocation", Location.Academy).Set("targetSublocation", SubLocation.AcademySecondFloor).Set("line", Make<Image>(null, place)).Set("innerButton", go.gameObject.AddComponent<Button>())
             .Set("text", Make<TextMeshProUGUI>(null, place).gameObject);
         var mapButton = Make<Button>("MapButton", gm);
         mapButton.onClick.AddListener(map.Open);
         gm.gameObject.SetActive(true);
-        OnLoad("Lab", () => Door(Location.Lab, Location.OutsideCampus, default, new Vector3(4, 0, 4)));
+        OnLoad("Academy", () =>
+        {
+            Door(Location.Academy, Location.OutsideCampus, default, new Vector3(4, 0, 4));
+            Door(Location.Academy, Location.OutsideCampus, default, new Vector3(7, 0, 7)).subLocationFrom = SubLocation.AcademySecondFloor;
+        });
         Click(mapButton);
         Assert.True(map.isOpen && gm.player.disableInput && sfx.isPlaying);
         Click(go.GetComponent<Button>());
@@ -409,8 +413,8 @@ public class WorldTests : World
         Click(go.GetComponent<Button>());
         Assert.False(raycaster.enabled);
         Engine.Settle(2);
-        Assert.Equal("Lab", SceneManager.GetActiveScene().name);
-        Assert.Equal(new Vector3(4, 0, 4), gm.player.transform.position);
+        Assert.Equal("Academy", SceneManager.GetActiveScene().name);
+        Assert.Equal(new Vector3(7, 0, 7), gm.player.transform.position);
         Assert.False(map.isOpen || gm.player.disableInput || place.GetComponent<Toggle>().isOn);
         Assert.True(raycaster.enabled);
     }

@@ -32,13 +32,15 @@ namespace ralriro.belterio.managers
         private static string currentExerciseID;
 
         /// <summary>
-        /// Through a door: the player arrives at the new scene's door that leads back.
+        /// Through a door: the player arrives at the new scene's door that leads back; with a sub-location, at the
+        /// spawn of the new scene's door standing in it, if there is one.
         /// </summary>
         public static void ChangeLocations(Location from, Location to, SubLocation subLocation, Action onComplete = null)
         {
             ChangeLocation(to, () =>
             {
-                var door = EntryDoor.entryDoors.Find(x => x.buildingFrom == to && x.buildingTarget == from);
+                var door = subLocation == SubLocation.None ? null : EntryDoor.entryDoors.Find(x => x.buildingFrom == to && x.subLocationFrom == subLocation);
+                if (door == null) door = EntryDoor.entryDoors.Find(x => x.buildingFrom == to && x.buildingTarget == from);
                 if (door != null) PlacePlayer(door.spawnPos, Quaternion.Euler(door.spawnAngles));
             }, onComplete);
         }
