@@ -15,6 +15,10 @@ public class MainUI : MonoBehaviour
     public DialogueUI dialogueUi;
     public TravelUI travel;
     public VideoUI videoUI;
+    /// <summary>
+    /// Prefab of the bar shown while an exercise loads (LocationManager.TransitToExercise).
+    /// </summary>
+    public ExerciseLoadingPanel exerciseLoadingPanel;
 
     /// <summary>
     /// FloatingPopup or AssignmentPopUp prefab and icon per PopupType; a type without an entry uses the first.

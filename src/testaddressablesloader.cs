@@ -32,11 +32,9 @@ public class testaddressablesloader : MonoBehaviour
         buttonPrefab.gameObject.SetActive(false);
         layoutPrefab.gameObject.SetActive(false);
         backButton.gameObject.SetActive(false);
+        Initialize();
     }
 
-    /// <summary>
-    /// Nothing shown calls Initialize; it has to be called before any buttons appear.
-    /// </summary>
     void Initialize()
     {
         ExerciseSceneLoader.GetAddressablesByGroup(dict =>
@@ -46,7 +44,7 @@ public class testaddressablesloader : MonoBehaviour
                 var newLayout = Instantiate(layoutPrefab, basePanel); // holder for scene buttons for each key (group)
                 newLayout.gameObject.name = group;
                 var btn = Instantiate(buttonPrefab, baseLayout); // base panel buttons
-                btn.GetComponentInChildren<TextMeshProUGUI>().text = group;
+                btn.GetComponentInChildren<TextMeshProUGUI>(true).text = group;
                 btn.onClick.AddListener(() =>
                 {
                     newLayout.gameObject.SetActive(true);
@@ -58,7 +56,7 @@ public class testaddressablesloader : MonoBehaviour
                 foreach (var scene in dict[group]) // going through each scene in a group
                 {
                     var newBtn = Instantiate(buttonPrefab, newLayout);
-                    newBtn.GetComponentInChildren<TextMeshProUGUI>().text = scene;
+                    newBtn.GetComponentInChildren<TextMeshProUGUI>(true).text = scene;
                     newBtn.onClick.AddListener(() =>
                     {
                         baseLayout.gameObject.SetActive(false);

@@ -90,6 +90,12 @@ public class ExerciseTests : World
         player.targetTexture = new RenderTexture(16, 9, 0);
         ui.Set("label", Make<TextMeshProUGUI>("Label", ui)).Set("close", Make<Button>("Close", ui))
             .Set("videoPanel", player.gameObject).Set("videoImage", Make<RawImage>("Image", player));
+        var bar = game.mainUI.exerciseLoadingPanel = Make<ExerciseLoadingPanel>("Loading", Make<RectTransform>("Prefabs", game, false));
+        Make<CanvasGroup>("Group", bar);
+        var fill = Make<Image>("Fill", bar);
+        fill.fillAmount = 0;
+        bar.Set("fillImages", new List<Image> { fill }).Set("hideTime", 0.2f)
+            .Set("hideCurve", new AnimationCurve { keys = new[] { new Keyframe(0, 1), new Keyframe(1, 0) } });
         game.gameObject.SetActive(true);
         return game;
     }
@@ -294,12 +300,9 @@ public class ExerciseTests : World
         ExerciseSceneLoader.GetAddressablesByGroup(g => groups = g);
         Assert.Equal(("Math", "Maze"), (groups.Single().Key, groups["Math"].Single()));
 
-        var bar = Make<ExerciseLoadingPanel>("Loading", active: false);
-        Make<CanvasGroup>("Group", bar);
-        var fill = Make<Image>("Fill", bar);
-        fill.fillAmount = 0;
-        bar.Set("fillImages", new List<Image> { fill }).Set("hideTime", 0.2f)
-            .Set("hideCurve", new AnimationCurve { keys = new[] { new Keyframe(0, 1), new Keyframe(1, 0) } }).gameObject.SetActive(true);
+        var hud = Game().mainUI;
+        var bar = UnityEngine.Object.Instantiate(hud.exerciseLoadingPanel, hud.transform);
+        var fill = bar.GetComponentInChildren<Image>();
         bar.Show();
         Engine.RunSeconds(5);
         Assert.InRange(fill.fillAmount, 0.1f, 0.89f);
@@ -307,6 +310,26 @@ public class ExerciseTests : World
         Engine.RunSeconds(2);
         Assert.Equal(1f, fill.fillAmount);
         Assert.False(bar);
+        LocationManager.TransitToExercise("Maze");
+        bar = hud.GetComponentInChildren<ExerciseLoadingPanel>();
+        Assert.False(bar.isCompleted || Loaded("Maze"));
+        Engine.Frame();
+        Assert.True(bar.isCompleted && Loaded("Maze"));
+        Engine.RunSeconds(2);
+        Assert.False(bar);
+
+        var picker = Make<testaddressablesloader>("Picker", active: false);
+        picker.gameObject.AddComponent<Camera>();
+        var (panel, layout, back) = (Make<RectTransform>("Panel", picker), Make<RectTransform>("Groups", picker), Make<Button>("Back", picker));
+        var button = Make<Button>("Button", picker);
+        Make<TextMeshProUGUI>("Label", button);
+        picker.Set("buttonPrefab", button).Set("layoutPrefab", Make<RectTransform>("Layout", picker)).Set("basePanel", panel).Set("baseLayout", layout)
+            .Set("backButton", back).gameObject.SetActive(true);
+        Engine.Frame();
+        var groupButton = layout.GetComponentsInChildren<Button>().Single();
+        Assert.Equal("Math", groupButton.GetComponentInChildren<TMP_Text>().text);
+        Click(groupButton);
+        Assert.Equal("Maze", panel.Find("Math").GetComponentsInChildren<Button>().Single().name);
     }
 
     [Fact] // J57
@@ -314,6 +337,7 @@ public class ExerciseTests : World
     {
         Curriculum();
         Catalog("Maze");
+        Game();
         var signals = Signals();
         Utilities(16, 9).gameObject.SetActive(true);
         var victory = Make<VictoryPanel>("Victory", active: false);
@@ -527,6 +551,7 @@ public class ExerciseTests : World
     {
         Curriculum();
         Catalog("Classroom");
+        Game();
         LocationManager.TransitToExercise("Classroom");
         Engine.RunFrames(2);
         var signals = Signals();

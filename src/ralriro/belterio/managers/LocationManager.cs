@@ -63,10 +63,20 @@ namespace ralriro.belterio.managers
             }));
         }
 
+        /// <summary>
+        /// Shows the HUD's exercise loading bar, which completes once the exercise's scene has loaded.
+        /// </summary>
         public static void TransitToExercise(string exerciseID)
         {
             currentExerciseID = exerciseID;
-            ExerciseSceneLoader.LoadScene(exerciseID, () => SignalControl.GameSignal.Dispatch("exercise_started:" + exerciseID));
+            var mainUI = GameManager.instance.mainUI;
+            var loadingPanel = UnityEngine.Object.Instantiate(mainUI.exerciseLoadingPanel, mainUI.transform);
+            loadingPanel.Show();
+            ExerciseSceneLoader.LoadScene(exerciseID, () =>
+            {
+                loadingPanel.isCompleted = true;
+                SignalControl.GameSignal.Dispatch("exercise_started:" + exerciseID);
+            });
         }
 
         public static void TransitFromExercise()
