@@ -5,6 +5,7 @@ using ralriro.belterio.characters.npc.types;
 using ralriro.belterio.characters.other;
 using ralriro.belterio.db;
 using ralriro.belterio.interactions;
+using ralriro.belterio.interactions.actions;
 using ralriro.belterio.interactions.objects;
 using ralriro.belterio.main;
 using ralriro.belterio.managers;
@@ -264,6 +265,45 @@ public class InteractionTests : World
         Assert.True(ToWaypoint() < 2);
         Assert.Equal(50, car.position.y);
         Assert.NotEqual(start, car.position);
+    }
+
+    [Fact] // J27
+    public void GatesNeedAllTheirKeysAndAutoActionsStoreAndSignalKeysThatFireTriggers()
+    {
+        SaveLoadManager.LoadGame(null);
+        var data = SaveLoadManager.data;
+        data.currentGameSessionData = new GameSessionData();
+        data.characterData.Keys.Add("met");
+        GameObject Activate(Component c) { c.gameObject.SetActive(true); return c.gameObject; }
+        bool Gate(params string[] keys) => Activate(Make<ConditionalActivation>("Gate", active: false).Set("activationConditions", keys.ToList())).activeSelf;
+        Assert.False(Gate("met", "unmet"));
+        Assert.True(Gate("met"));
+        var fired = new List<string>();
+        OnMessageReceivedGameAction Trigger(string message, bool onAwake)
+        {
+            var action = new UnityEvent();
+            action.AddListener(() => fired.Add(message));
+            var trigger = Make<OnMessageReceivedGameAction>(message, active: false).Set("message", message).Set("Action", action);
+            trigger.CheckOnAwake = onAwake;
+            Activate(trigger);
+            return trigger;
+        }
+        void Auto(string key, string condition, bool permanent) => Activate(Make<ConditionalAutoGameAction>(key, active: false).Set("keyToTrigger", key).Set("condition", condition).Set("permanent", permanent));
+        var door = Trigger("door", false);
+        Auto("door", "met", true);
+        Auto("bell", "unmet", false);
+        Auto("lamp", null, false);
+        Engine.Frame();
+        Assert.Equal(new[] { "door" }, fired);
+        Assert.Equal((true, false), (data.characterData.Keys.Contains("door"), data.currentGameSessionData.missionSpecificKeys.Contains("door")));
+        Assert.Equal(new[] { "lamp" }, data.currentGameSessionData.missionSpecificKeys);
+        Trigger("lamp", true);
+        Trigger("met", false);
+        Assert.Equal(new[] { "door", "lamp" }, fired);
+        Object.Destroy(door.gameObject);
+        Engine.Frame();
+        SignalControl.GameSignal.Dispatch("door");
+        Assert.Equal(new[] { "door", "lamp" }, fired);
     }
 
     [Fact] // J28

@@ -17,11 +17,10 @@ namespace ralriro.belterio.interactions.actions
         [SerializeField] private List<string> activationConditions = null;
 
 
-        /// <summary>
-        /// Does nothing as written.
-        /// </summary>
         void Awake()
         {
+            if (!activationConditions.TrueForAll(SaveLoadManager.data.ContainsKey))
+                gameObject.SetActive(false);
         }
     }
 }

@@ -1,10 +1,12 @@
 using UnityEngine;
+using ralriro.belterio.managers;
 
 
 namespace ralriro.belterio.interactions.actions
 {
     /// <summary>
-    /// Holds a key, a condition and a permanence flag; Start does nothing as written.
+    /// Stores and dispatches a key once its condition (if any) is held: character-wide when permanent,
+    /// else for the current session only.
     /// </summary>
     public class ConditionalAutoGameAction : MonoBehaviour
     {
@@ -15,6 +17,13 @@ namespace ralriro.belterio.interactions.actions
 
         void Start()
         {
+            if (!string.IsNullOrEmpty(condition) && !SaveLoadManager.data.ContainsKey(condition))
+                return;
+
+            var keys = permanent ? SaveLoadManager.data.characterData.Keys : SaveLoadManager.data.currentGameSessionData.missionSpecificKeys;
+            if (!keys.Contains(keyToTrigger))
+                keys.Add(keyToTrigger);
+            SignalControl.GameSignal.Dispatch(keyToTrigger);
         }
     }
 }

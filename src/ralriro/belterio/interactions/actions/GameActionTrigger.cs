@@ -22,17 +22,20 @@ namespace ralriro.belterio.interactions.actions
 
         void Awake()
         {
+            SignalControl.GameSignal.AddListener(InvokeActionIfKeyMatches);
+            if (CheckOnAwake && SaveLoadManager.data.ContainsKey(ActionKey))
+                Action.Invoke();
         }
 
         void OnDestroy()
         {
+            SignalControl.GameSignal.RemoveListener(InvokeActionIfKeyMatches);
         }
 
-        /// <summary>
-        /// Does nothing as written.
-        /// </summary>
         void InvokeActionIfKeyMatches(string s)
         {
+            if (s == ActionKey)
+                Action.Invoke();
         }
     }
 }
