@@ -37,16 +37,20 @@ public class Server(string dataFile, string assetsFolder)
     private void Handle(HttpListenerContext c)
     {
         var res = c.Response;
-        res.ContentType = "application/json";
         byte[] body;
-        try { body = Route(c.Request, res); }
-        catch (Exception e)
+        try
         {
-            var err = e as HttpError ?? new HttpError(e is JsonException or InvalidOperationException or ArgumentException ? 400 : 500, e.Message);
-            res.StatusCode = err.Status;
-            body = JsonSerializer.SerializeToUtf8Bytes(new { name = err.Name, message = err.Message });
+            res.ContentType = "application/json";
+            try { body = Route(c.Request, res); }
+            catch (Exception e)
+            {
+                var err = e as HttpError ?? new HttpError(e is JsonException or InvalidOperationException or ArgumentException ? 400 : 500, e.Message);
+                res.StatusCode = err.Status;
+                body = JsonSerializer.SerializeToUtf8Bytes(new { name = err.Name, message = err.Message });
+            }
+            res.Close(body, false);
         }
-        try { res.Close(body, false); } catch (Exception) { }
+        catch (Exception) { }
     }
 
     private byte[] Route(HttpListenerRequest req, HttpListenerResponse res)
