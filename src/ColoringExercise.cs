@@ -59,6 +59,8 @@ public class ColoringExercise : MonoBehaviour
 
     void OnDropObjectButtonClicked(UnityEngine.UI.Button btn)
     {
+        // A tap before any colour is picked has nothing to paint with.
+        if (currentColor == null) return;
         btn.image.color = currentColor.img.color;
         UIUtilities.instance.SpawnParticles(magicPS, btn.transform.position);
         AudioManager.instance.PlayCorrectSFX();

@@ -154,8 +154,9 @@ public class dotDotFunctions : MonoBehaviour
 
       void OnDragged(dotButton hoveredDot)
       {
-            // hoveredDot is null when the pointer is over no dot.
-            if (hoveredDot?.index == targetDotIndex)
+            // hoveredDot is null when the pointer is over no dot. Only a drag that began on the
+            // current dot draws a line, so only such a drag can reach the target.
+            if (activeLine != null && hoveredDot?.index == targetDotIndex)
             {
                   OnTargetDotPassed(hoveredDot);
             }
@@ -268,6 +269,8 @@ public class dotDotFunctions : MonoBehaviour
                   currentTask.backgroundColored.DOFade(0f, fadeTimer);
                   yield return new WaitForSeconds(2f);
 
+                  // The finished picture goes, so its dots take no more drags.
+                  currentTask.gameObject.SetActive(false);
                   SetTask();
             }
       }

@@ -97,7 +97,7 @@ public class Playroom2JobsFunctions: MonoBehaviour
             {
                 UIUtilities.instance.PauseInteraction(currentDrag.audioClip.length + currentDrop.audioClip.length + 3f);
 
-                UIUtilities.instance.SpawnParticles(correctParticles, drop.star.transform.position);
+                UIUtilities.instance.SpawnParticles(correctParticles, (drop.star != null ? drop.star.transform : drop.transform).position);
                 AudioManager.instance.PlayCorrectSFX();
 
                 AudioManager.instance.PlaySpellingClip(currentDrag.audioClip);

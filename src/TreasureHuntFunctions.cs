@@ -125,8 +125,9 @@ public class TreasureHuntFunctions : MonoBehaviour
     private void OnDragged(dotButton hoveredDot)
     {
         // hoveredDot may be null when nothing is under the pointer, and the null-conditional then
-        // makes the comparison false.
-        if (hoveredDot?.index == targetDotIndex && correctDots.Contains(hoveredDot))
+        // makes the comparison false. Only a drag that began on the current dot has a line to
+        // carry to the target.
+        if (activeLine != null && hoveredDot?.index == targetDotIndex && correctDots.Contains(hoveredDot))
             OnTargetDotPassed(hoveredDot);
     }
 

@@ -34,6 +34,8 @@ public class dotDot2Functions : dotDotFunctions
 
     void OnTaskButtonClicked(Button btn)
     {
+        // A tap before any colour is picked has nothing to fill with.
+        if (currentColor == null) return;
         btn.image.color = currentColor.img.color;
         UIUtilities.instance.SpawnParticles(magicPS, btn.transform.position);
         AudioManager.instance.PlayCorrectSFX();
@@ -204,6 +206,8 @@ public class dotDot2Functions : dotDotFunctions
             yield return new WaitForSeconds(2f);
 
 
+            // The finished picture goes, so its dots take no more drags.
+            currentTask.gameObject.SetActive(false);
             SetTask();
         }
     }

@@ -146,18 +146,21 @@ public class MiniGameTests1 : ExerciseSceneWorld
     public void ConnectTheDotsJoinsTheNumbersInOrder()
     {
         Scene();
-        var task = DotTask();
+        var (task, next) = (DotTask(), DotTask());
         var screen = New<GameObject>("Game Screen");
-        Begin(Add<dotDotFunctions>("tasks", L(task), "gameScreen", screen));
+        Begin(Add<dotDotFunctions>("tasks", L(task, next), "gameScreen", screen));
         var dots = task.dots;
         Assert.Equal(new[] { "1", "2", "3" }, dots.Select(d => d.txt.text));
+        Drag(dots[2], dots[1]);
         Drag(dots[1], dots[2]);
         Drag(dots[0], dots[2]);
         Engine.Frame();
         Assert.Null(screen.GetComponentInChildren<UILineRenderer>());
         Drag(dots[0], dots[1], dots[2]);
+        Assert.True(Engine.RunUntil(() => next.gameObject.activeSelf, 60) && !task.gameObject.activeSelf);
+        Drag(next.dots[0], next.dots[1], next.dots[2]);
         AssertWon(0, 60);
-        Assert.True(Playing(task.textAnimator, "Pop"));
+        Assert.True(Playing(next.textAnimator, "Pop"));
     }
 
     [Fact] // J70
@@ -175,11 +178,13 @@ public class MiniGameTests1 : ExerciseSceneWorld
             labels.Add(string.Concat(task.dots.Select(d => d.txt.text)));
             Drag(task.dots[1], task.dots[2]);
             Drag(task.dots[0], task.dots[1], task.dots[2]);
+            if (task == tasks[0]) Click(task.spriteFill);
             Click(red);
             Click(task.spriteFill);
             Assert.Equal(Color.red, task.spriteFill.color);
         }
         AssertWon(0, 60);
+        Assert.False(tasks[0].gameObject.activeSelf);
         Assert.Equal(new[] { "abc", "123" }, labels);
     }
 
@@ -346,6 +351,7 @@ public class MiniGameTests1 : ExerciseSceneWorld
         Drag(pictures[0], slots[0]);
         Drag(pictures[1], slots[1]);
         Assert.All(slots, s => Assert.True(s.correctImage.activeSelf));
+        Click(parts[0]);
         Click(red);
         foreach (var part in parts) Click(part);
         AssertWon(0, 60);
@@ -358,6 +364,7 @@ public class MiniGameTests1 : ExerciseSceneWorld
         Scene();
         var (pieces, targets) = Pieces("", "Cook", "Nurse");
         var (first, second) = (Clip(1, "first"), Clip(1, "second"));
+        targets[1].star = null;
         Begin(Add<Playroom2JobsFunctions>("DragableObjects", L(pieces), "DropObjects", L(targets), "dragPositions", Spots(2), "dropPositions", Spots(2),
             "numbers", L(first, second), "tasks", Rows<Playroom2JobsFunctions>("tasks", new { }, new { })));
         foreach (var ordinal in new[] { first, second })
