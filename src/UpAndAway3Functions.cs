@@ -89,12 +89,12 @@ public class UpAndAway3Functions : UpAndAwayFunctionsMain
             item.audioClip = copy[rand].clip;
         }
 
-        // Correct balloons get activeLetter's text over their filler text but keep the filler's
-        // audio clip.
+        // Correct balloons get the active word's text and clip over their filler's.
         foreach (var item in correctBalloons)
         {
-            item.name = activeLetter.name;
+            item.name = activeWord.name;
             item.letter.text = item.name;
+            item.audioClip = activeWord.clip;
         }
     }
 

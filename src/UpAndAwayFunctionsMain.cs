@@ -159,6 +159,10 @@ public class UpAndAwayFunctionsMain : MonoBehaviour
             balloon.btn.interactable = true;
             balloon.img.DOFade(1f, 0.1f);
             balloon.letter.DOFade(1f, 0.1f);
+            if (balloon.wordImg != null)
+            {
+                balloon.wordImg.DOFade(1f, 0.1f);
+            }
         }
 
         // Fresh copy each task; SpawnBalloons consumes it, leaving the original list intact for

@@ -271,6 +271,7 @@ public class MiniGameTests2 : ExerciseSceneWorld
         Add<TreasureHuntFunctions>("correctDots", L(dots), "wrongDots", L(wrong), "pirate", pirate.gameObject, "treasure", treasure.gameObject, "line", line, "gameScreen", screen.gameObject);
         Engine.Frame();
         Assert.Equal("3", dots[2].txt.text);
+        Drag(dots[2], dots[1]);
         int Lines() => UnityEngine.Object.FindObjectsOfType<UILineRenderer>().Length;
         dots[1].OnBeginDrag(Pointer());
         Assert.Equal(1, Lines());
@@ -318,6 +319,7 @@ public class MiniGameTests2 : ExerciseSceneWorld
         Assert.Equal(2, ChallengingExercisePanel.instance.mistakesAmount);
         Assert.True(Engine.RunUntil(() => g.activeBalloons.Count == 3));
         Assert.True(balloons[0].btn.interactable);
+        Assert.Equal(1, balloons[0].wordImg.color.a);
         Click(balloons[2]);
         Assert.False(balloons[2].btn.interactable);
         AssertWon(2, 30);
@@ -329,8 +331,9 @@ public class MiniGameTests2 : ExerciseSceneWorld
         Scene();
         var balloons = Balloons("1", "2", "3");
         var words = new[] { "cat", "dog", "sun" }.Select(w => new UpAndAway3Functions.Word { name = w, clip = Clip() }).ToList();
-        var g = UpAndAway<UpAndAway3Functions>(balloons, new[] { "cat" }, "words", words, "correctBalloons", balloons.Take(1).ToList());
+        var g = UpAndAway<UpAndAway3Functions>(balloons, new[] { "C" }, "words", words, "correctBalloons", balloons.Take(1).ToList());
         Assert.Equal("cat", balloons[0].letter.text);
+        Assert.Same(words[0].clip, balloons[0].audioClip);
         Assert.All(balloons.Skip(1), b => Assert.Contains(b.letter.text, new[] { "dog", "sun" }));
         Engine.RunUntil(() => g.activeBalloons.Count == 3);
         Click(balloons[1]);
