@@ -70,9 +70,9 @@ public class fgCSVReader
 					}
 					line.Add(cur.ToString());
 					cur.Length = 0;
-					// A comma just closes the field unless it is the last character, in which case
-					// the record is emitted, giving a trailing empty field.
-					if (c != '\n' && pos != end) break;
+					// A comma just closes the field; a final comma leaves the record to the end
+					// below, which adds its trailing empty field.
+					if (c != '\n') break;
 					line_reader(line_index++, line);
 					line.Clear();
 					break;
