@@ -230,7 +230,7 @@ public class MissionManager : MonoBehaviour
                 var index = ExerciseManager.instance.GetIndex(session);
 
                 // Only moves the exercise index forward to this session, never backward.
-                if (ExerciseManager.instance.data.currentSessionID < index.Item3 || ExerciseManager.instance.data.currentUnitID < index.Item2)
+                if (ExerciseManager.instance.CurrentIndex.CompareTo(index) < 0)
                     ExerciseManager.instance.SetIndex(index);
 
                 SignalControl.GameSignal.AddListener(SessionNodeListener);
@@ -245,7 +245,7 @@ public class MissionManager : MonoBehaviour
                         return;
                     }
                     
-                    if (ExerciseManager.instance.GetIndex(session).Item3 != ExerciseManager.instance.CurrentIndex.Item3)
+                    if (index.Item2 != ExerciseManager.instance.CurrentIndex.Item2 || index.Item3 != ExerciseManager.instance.CurrentIndex.Item3)
                     {
                         SignalControl.GameSignal.RemoveListener(SessionNodeListener);
                         return;

@@ -166,7 +166,8 @@ public class MissionTests : World
             Task<SessionNode>("Study").Set("TargetSession", unit.sessions[0]),
             Task<EnterLocationNode>("Go to bed").Set("location", Location.Dormitory),
             Task<FillerNode>("Done").Set("OnComplete", "unlock:Jetpack"))));
-        Make<ExerciseManager>("Exercises", game).levels = new() { Level(unit) };
+        unit.sessions.Add(Unit("e3").sessions[0]);
+        Make<ExerciseManager>("Exercises", game).levels = new() { Level(unit, Unit("e4")) };
         var prompt = Make<InteractPanelUI>("Prompt", ui);
         prompt.Set("text", Text(prompt, "Text")).Set("panel", Child(prompt, "Panel"));
         Make<InteractionManager>("Interaction", game);
@@ -193,6 +194,14 @@ public class MissionTests : World
         Engine.Settle();
         Assert.Contains("unlock:Jetpack", signals);
         Assert.Equal((1, 0, 0), (Progress.currentMissionID, Progress.currentAssignmentID, Progress.currentTaskID));
+        ExerciseManager.instance.SetIndex((0, 1, 0, 0));
+        foreach (var session in unit.sessions)
+        {
+            var review = Task<SessionNode>("Review").Set("TargetSession", session);
+            MissionManager.instance.SetAndProcessNode(null, Assignment("Review", review), review);
+        }
+        SignalControl.GameSignal.Dispatch("exercise_completed:e1");
+        Assert.Equal((0, 1, 0, 0), ExerciseManager.instance.CurrentIndex);
     }
 
     [Fact] // J34
