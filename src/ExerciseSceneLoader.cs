@@ -28,7 +28,7 @@ public static class ExerciseSceneLoader
     /// </summary>
     private static SceneInstance? lastLoadedInstance;
     /// <summary>
-    /// Set only when LoadCatalog completes. LoadScene and GetAddressablesByGroup need it first.
+    /// Set only when LoadCatalog succeeds. LoadScene and GetAddressablesByGroup need it first.
     /// </summary>
     private static IResourceLocator handler;
     private static string currentExerciseID;
@@ -97,7 +97,8 @@ public static class ExerciseSceneLoader
     {
         Addressables.LoadContentCatalogAsync(path).Completed += (handle) =>
         {
-            handler = handle.Result;
+            // A failed load keeps the previous locator.
+            if (handle.Status == AsyncOperationStatus.Succeeded) handler = handle.Result;
             callback?.Invoke();
         };
     }

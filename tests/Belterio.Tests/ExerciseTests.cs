@@ -330,6 +330,10 @@ public class ExerciseTests : World
         Assert.Equal("Math", groupButton.GetComponentInChildren<TMP_Text>().text);
         Click(groupButton);
         Assert.Equal("Maze", panel.Find("Math").GetComponentsInChildren<Button>().Single().name);
+        ExerciseSceneLoader.LoadCatalog(Path.Combine(dataPath, "missing.json"));
+        Engine.Frame();
+        ExerciseSceneLoader.GetAddressablesByGroup(g => groups = g);
+        Assert.Equal("Maze", groups["Math"].Single());
     }
 
     [Fact] // J57

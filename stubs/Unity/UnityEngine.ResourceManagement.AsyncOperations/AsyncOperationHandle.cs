@@ -12,6 +12,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         internal AsyncOperationHandle(Operation<T> op) => this.op = op;
 
         public T Result => op.result;
+        public AsyncOperationStatus Status => op.status;
         public bool IsDone => op.status != AsyncOperationStatus.None;
 
         /// <summary>Raised from the frame loop when the operation ends; subscribing to a finished one raises it on the next operations pass.</summary>
