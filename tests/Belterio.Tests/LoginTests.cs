@@ -58,6 +58,12 @@ public class LoginTests : World
         Assert.False(string.IsNullOrEmpty(ServerControl.AccessToken));
         Assert.Equal("player@example.com", PlayerPrefs.GetString("CachedUsername"));
         Assert.True(GameObject.Find("NamingPanel"));
+        foreach (var body in new[] { "<html><title>502 Bad Gateway</title></html>", "" })
+        {
+            ServerControl.handler.OnRequestFailed(body);
+            Assert.Equal("Server Error", TextOf("Header"));
+            Do("click OK");
+        }
     }
 
     [Fact] // J03

@@ -54,8 +54,8 @@ namespace ralriro.belterio.login
 
         /// <summary>
         /// Matches raw response text. An unauthorized body clears the cached login; an HTML 404
-        /// page means maintenance; anything else is read as ErrorResponse JSON. If parsing yields
-        /// null, no panel opens.
+        /// page or any other body that is not JSON (an empty one too) means the server is down;
+        /// anything else is read as ErrorResponse JSON.
         /// </summary>
         private void OnLoginRequestFailed(string response)
         {
@@ -64,7 +64,7 @@ namespace ralriro.belterio.login
                 loginForm.ClearCachedLoginInfo();
                 loginErrorPanel.Show("Login failed", "Your login has expired.\nPlease try logging in again.");
             }
-            else if (response.Contains("<title>404 Not Found</title>"))
+            else if (response.Contains("<title>404 Not Found</title>") || !response.TrimStart().StartsWith("{"))
             {
                 loginErrorPanel.Show("Server Error", "The server is down for maintenance. Please try again later.");
             }
