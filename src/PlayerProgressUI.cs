@@ -87,6 +87,7 @@ public class PlayerProgressUI : BaseHUDElement
         
         var units = Singleton<ExerciseManager>.instance.levels[missionIndex].units;
         var totalUnitAssignmentPercent = 0f;
+        var countedUnits = 0;
 
         for (int i = 0; i < units.Count; i++)
         {
@@ -114,15 +115,17 @@ public class PlayerProgressUI : BaseHUDElement
             lastUnitMissionCount += lastUnitMissions;
             completedMissionCount += completedUnits;
             
-            // A unit with no counted exercises gives 0/0, which is NaN.
+            // A unit with no counted exercises (only videos, or no sessions) is left out, like the videos.
+            if (lastUnitMissions == 0) continue;
+            countedUnits++;
             var summaryAssignmentPercent = (float)completedUnits / (float)lastUnitMissions;
             
-            // Each unit has equal weight; for example, two units at 50% and 100% give 0.75.
-            totalUnitAssignmentPercent += summaryAssignmentPercent / units.Count;
+            // Each counted unit has equal weight; for example, two units at 50% and 100% give 0.75.
+            totalUnitAssignmentPercent += summaryAssignmentPercent;
         }
 
         starsText.SetText($"{completedMissionCount}/{lastUnitMissionCount}");
         // The bar is scaled by 1.1, so it fills completely before every exercise is done.
-        this.assignmentBar.fillAmount = 1.1f * totalUnitAssignmentPercent;
+        this.assignmentBar.fillAmount = 1.1f * totalUnitAssignmentPercent / Mathf.Max(1, countedUnits);
     }
 }

@@ -324,6 +324,9 @@ public class MissionTests : World
         Assert.Equal(("Farm: Farm.", "1/3", 1.1f * 0.25f), (TextOf("Mission"), TextOf("Stars"), panel.transform.Find("Bar").GetComponent<Image>().fillAmount));
         panel.Close();
         Assert.False(PlayerController.instance.disableInput || panel.isOpen);
+        ExerciseManager.instance.levels[1].units.AddRange(new[] { Unit("Video"), ScriptableObject.CreateInstance<ExerciseUnit>() });
+        Click(buttons[0].gameObject);
+        Assert.Equal(1.1f * 0.25f, panel.transform.Find("Bar").GetComponent<Image>().fillAmount);
     }
 
     [Fact] // J39
