@@ -40,8 +40,8 @@ public class LoadingPanel : ToggleablePanel
 
     private void SetSpriteAndShow(Location newLocation)
     {
-        // A location with no entry gives a default struct, so the image becomes null.
-        this.GetComponentInChildren<Image>().sprite = this.loadingImages.FirstOrDefault(x => x.location == newLocation).image;
+        // A location with no entry gives a default struct, whose null image shows the default sprite.
+        this.GetComponentInChildren<Image>().sprite = this.loadingImages.FirstOrDefault(x => x.location == newLocation).image ?? defaultSprite;
         Show();
     }
 

@@ -7,5 +7,5 @@ using UnityEngine;
 public class missionUINumber : MonoBehaviour
 {
     [SerializeField] private TextMeshProUGUI numberText;
-    [SerializeField] private Color deactivatedColor = new Color(60f, 180f, 170f);
+    [SerializeField] private Color deactivatedColor = new Color(60f / 255f, 180f / 255f, 170f / 255f);
 }
