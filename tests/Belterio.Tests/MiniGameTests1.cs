@@ -47,6 +47,12 @@ public class MiniGameTests1 : ExerciseSceneWorld
         foreach (var kid in kids) Drag(kid, pets.First(p => p.answer == kid.answer.text));
         Assert.All(pets, p => Assert.True(p.complete));
         Ended(main);
+        var three = Add<PetGame>("kids", kids[..3], "pets", pets[..3]);
+        for (int i = 0; i < 8; i++)
+        {
+            three.StartGameQuestions();
+            Assert.All(kids[..3], k => Assert.Contains(pets[..3], p => p.answer == k.answer.text));
+        }
     }
 
     [Fact] // J65

@@ -92,6 +92,7 @@ namespace ralriro.belterio.pets {
                 var question = _questions[i];
                 kids[i].Setup(question.answer);
             }
+            _questions.RemoveRange(qs, _questions.Count - qs);
             _questions.Shuffle();
             for (int i = 0; i < qs; i++) {
                 var question = _questions[i];
