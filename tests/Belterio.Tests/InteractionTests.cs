@@ -149,6 +149,9 @@ public class InteractionTests : World
         Press(KeyCode.E);
         Assert.Equal(new[] { "Stars" }, signals);
         Assert.False(area.gameObject.activeSelf);
+        var loose = Star(trail, 0);
+        loose.Interact();
+        Assert.False(loose.gameObject.activeSelf);
     }
 
     static CollectibleObject Star(Component area, float x)

@@ -28,7 +28,7 @@ namespace ralriro.belterio.interactions
         {
             // Handlers run before the popup and the disable step, so they see the object still
             // active.
-            OnInteract.Invoke();
+            OnInteract?.Invoke();
 
             // A popup shows only when its title is not empty.
             if (!string.IsNullOrEmpty(OnInteractPopupInfo.Title))
