@@ -124,6 +124,13 @@ public class InteractionTests : World
         Engine.Frame();
         Assert.False(prompt.activeSelf);
         Assert.Equal(Color.white, mat.color);
+        Make<InteractibleObject>("Bell").Set("OnInteract", onInteract).transform.position = player.transform.position;
+        Engine.Frame();
+        Press(KeyCode.E);
+        Assert.Equal(2, used);
+        player.transform.position = new Vector3(0, 0, 9);
+        Engine.Frame();
+        Assert.False(prompt.activeSelf);
     }
 
     [Fact] // J23

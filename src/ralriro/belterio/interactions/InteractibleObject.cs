@@ -110,19 +110,22 @@ namespace ralriro.belterio.interactions
 
         public virtual void OnTarget()
         {
-            // Needs a MeshRenderer in children; mat is null otherwise.
-            mat.color = Color.green;
+            // Without a MeshRenderer in children mat is null and nothing is tinted.
+            if (mat != null)
+                mat.color = Color.green;
         }
 
         public virtual void OnUntarget()
         {
-            mat.color = defaultColor;
+            if (mat != null)
+                mat.color = defaultColor;
         }
 
         public virtual void Interact()
         {
-            // Dispatching needs a non-null itemID.
-            SignalControl.GameSignal.Dispatch(itemID.name);
+            // Only an object with an itemID signals its name.
+            if (itemID != null)
+                SignalControl.GameSignal.Dispatch(itemID.name);
             PlayInteractSound();
 
             OnInteract.Invoke();

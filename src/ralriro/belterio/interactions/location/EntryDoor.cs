@@ -50,7 +50,8 @@ namespace ralriro.belterio.interactions.location
             base.OnTarget();
             foreach (var door in adjacentDoors)
             {
-                door.mat.color = Color.green;
+                if (door.mat != null)
+                    door.mat.color = Color.green;
             }
         }
 
@@ -60,7 +61,8 @@ namespace ralriro.belterio.interactions.location
             foreach (var door in adjacentDoors)
             {
                 // Resets adjacent doors to white, not to their own stored default colour.
-                door.mat.color = Color.white;
+                if (door.mat != null)
+                    door.mat.color = Color.white;
             }
         }
 
