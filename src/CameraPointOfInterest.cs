@@ -26,7 +26,10 @@ public class CameraPointOfInterest : MonoBehaviour
         {
             GetDefaultCamera();
         }
-        Cam.AddPOI(trans);
+        if (Cam)
+        {
+            Cam.AddPOI(trans);
+        }
     }
 
     void GetDefaultCamera()
@@ -54,6 +57,9 @@ public class CameraPointOfInterest : MonoBehaviour
         {
             GetDefaultCamera();
         }
-        Cam.RemovePOI(trans);
+        if (Cam)
+        {
+            Cam.RemovePOI(trans);
+        }
     }
 }
