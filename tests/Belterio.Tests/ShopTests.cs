@@ -108,6 +108,9 @@ public class ShopTests : World
         gate.fromLocation = SubLocation.AstroquariumAquarium;
         LocationManager.onPlayerTeleported();
         Assert.Same(f.Bodies[6], body.material.mainTexture);
+        UnityEngine.Object.Destroy(pem);
+        Engine.Frame();
+        Assert.Null(LocationManager.onPlayerTeleported);
     }
 
     [Fact] // J47

@@ -136,8 +136,12 @@ namespace ralriro.belterio.ui {
 
             visualsHandler.UpdatePlayerVisuals();
 
-            // Subscribed and never removed here.
+            // Removed again in OnDestroy.
             LocationManager.onPlayerTeleported += EquipAstroquariumSuit;
+        }
+
+        private void OnDestroy() {
+            LocationManager.onPlayerTeleported -= EquipAstroquariumSuit;
         }
 
         public void Equip(PlayerVisualType type, int value) {
