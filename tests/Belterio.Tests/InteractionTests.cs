@@ -342,6 +342,11 @@ public class InteractionTests : World
         Engine.RunSeconds(.3f);
         Assert.True(player.transform.position.y > 1);
         Assert.True(Engine.RunUntil(() => player.transform.position.y == 0, 3));
+        player.transform.position += Vector3.up;
+        Press(KeyCode.Space);
+        Engine.RunSeconds(.3f);
+        Assert.True(player.transform.position.y > 1);
+        Assert.True(Engine.RunUntil(() => player.transform.position.y == 0, 3));
         LocationManager.InTransition = true;
         Input.SetAxis("Vertical", 1);
         Engine.RunSeconds(.5f);

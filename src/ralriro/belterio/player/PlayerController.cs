@@ -228,7 +228,7 @@ namespace ralriro.belterio.player
 			{
 				// Coyote time: without the jetpack the player counts as grounded for
 				// groundedTimeThreshold seconds after leaving the ground, allowing late jumps.
-				airT += characterController.isGrounded ? 0 : Time.deltaTime;
+				airT = characterController.isGrounded ? 0 : airT + Time.deltaTime;
 				isGrounded = airT <= groundedTimeThreshold || isGrounded;
 
 				animator.SetBool("isGrounded", isGrounded);
