@@ -252,6 +252,11 @@ public class InteractionTests : World
         Assert.True(spot.items[0].activeSelf);
         Assert.Equal("Bookcase", saved.itemID);
         Assert.Equal(new[] { "customized:Bookcase", "customized:", "clicked:Bookcase", "customized:Bookcase", "clicked:Bookcase" }, signals);
+        SaveLoadManager.data.characterData.inventoryData.itemIDs.Add("Lamp");
+        Press(KeyCode.Escape);
+        Press(KeyCode.E);
+        Click(buttons.GetChild(1).GetComponent<Button>());
+        Assert.Equal(new[] { false, true }, buttons.GetComponentsInChildren<ItemSlotUI>().Select(b => b.xImage.gameObject.activeSelf));
     }
 
     [Fact] // J26

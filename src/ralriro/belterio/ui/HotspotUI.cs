@@ -111,6 +111,7 @@ namespace ralriro.belterio.ui
 				if (item == activeItem)
 				{
 					button.GetComponent<ItemSlotUI>().xImage.gameObject.SetActive(true);
+					activeButton = button;
 				}
 			}
 		}
