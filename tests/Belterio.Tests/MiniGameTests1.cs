@@ -46,6 +46,8 @@ public class MiniGameTests1 : ExerciseSceneWorld
         Drag(kids[0], pets.First(p => p.answer != kids[0].answer.text));
         foreach (var kid in kids) Drag(kid, pets.First(p => p.answer == kid.answer.text));
         Assert.All(pets, p => Assert.True(p.complete));
+        Engine.RunSeconds(.6f);
+        Assert.All(pets, p => Assert.True(p.particles.activeSelf));
         Ended(main);
         var three = Add<PetGame>("kids", kids[..3], "pets", pets[..3]);
         for (int i = 0; i < 8; i++)

@@ -30,7 +30,7 @@ namespace ralriro.belterio.pets {
                 _animating = true;
                 particles.gameObject.SetActive(true);
                 targetRect.DOShakeScale(.5f, 1.5f, 10, 90, true).OnComplete(() => {
-                    particles.gameObject.SetActive(false);
+                    particles.gameObject.SetActive(complete);
                     _animating = false;
                 });
             }
