@@ -61,11 +61,18 @@ public class JetpackUI : MonoBehaviour
         downHeldButton.OnRelease = () => player.MoveDir.y = 0;
 
         // Resets the air timer and frame delay on every scene load.
-        SceneManager.activeSceneChanged += (s1, s2) =>
-        {
-            airT = 0f;
-            skipFrames = 60;
-        };
+        SceneManager.activeSceneChanged += OnActiveSceneChanged;
+    }
+
+    private void OnActiveSceneChanged(Scene s1, Scene s2)
+    {
+        airT = 0f;
+        skipFrames = 60;
+    }
+
+    private void OnDestroy()
+    {
+        SceneManager.activeSceneChanged -= OnActiveSceneChanged;
     }
 
     private void Start()

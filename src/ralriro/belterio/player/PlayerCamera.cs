@@ -45,7 +45,14 @@ namespace ralriro.belterio.player
             cam = GetComponent<Camera>();
             playerController = player.GetComponent<PlayerController>();
             // Ends any drag on scene change, since a mouse-up event can be lost across it.
-            SceneManager.activeSceneChanged += (s1, s2) => rotating = false;
+            SceneManager.activeSceneChanged += OnActiveSceneChanged;
+        }
+
+        private void OnActiveSceneChanged(Scene s1, Scene s2) => rotating = false;
+
+        private void OnDestroy()
+        {
+            SceneManager.activeSceneChanged -= OnActiveSceneChanged;
         }
 
         private void OnDisable()
