@@ -32,6 +32,7 @@ public class JetpackUI : MonoBehaviour
     private float airT = 0f;
 
     private bool soundOnCooldown;
+    private System.Action<string> waitForJetpackEnabling;
 
     /// <summary>
     /// Unlocking is stored as a key in the saved character data, so it persists.
@@ -73,6 +74,7 @@ public class JetpackUI : MonoBehaviour
     private void OnDestroy()
     {
         SceneManager.activeSceneChanged -= OnActiveSceneChanged;
+        SignalControl.GameSignal.RemoveListener(waitForJetpackEnabling);
     }
 
     private void Start()
@@ -101,7 +103,7 @@ public class JetpackUI : MonoBehaviour
 
         if (!isJetpackUnlocked)
         {
-            SignalControl.GameSignal.AddListener(WaitForJetpackEnabling);
+            SignalControl.GameSignal.AddListener(waitForJetpackEnabling = WaitForJetpackEnabling);
         }
     }
 

@@ -393,6 +393,14 @@ public class InteractionTests : World
         player.transform.position = new Vector3(0, 40, 0);
         Assert.True(Engine.RunUntil(() => player.isFlying, 3));
         Assert.True(player.transform.position.y > 10);
+        SaveLoadManager.data.characterData.Keys.Remove("isJetpackUnlocked");
+        var gone = Object.Instantiate(hud.Find("JetpackUI").gameObject, hud);
+        Object.Instantiate(gone, hud);
+        Engine.Frame();
+        Object.Destroy(gone);
+        Engine.Frame();
+        SignalControl.GameSignal.Dispatch("unlock:Jetpack");
+        Assert.Single(SaveLoadManager.data.characterData.Keys, "isJetpackUnlocked");
     }
 
     static void Hold(Button b, float seconds)
