@@ -52,6 +52,7 @@ public class CaptureTest : MonoBehaviour
         Destroy(renderTexture);
 
         byte[] bytes = tex.EncodeToPNG();
+        Destroy(tex);
 
         File.WriteAllBytes(Application.persistentDataPath + "/icon-face.png", bytes);
         faceCamera.gameObject.SetActive(false);

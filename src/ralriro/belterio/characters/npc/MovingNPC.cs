@@ -21,7 +21,7 @@ namespace ralriro.belterio.characters.npc
 
         private void Start()
         {
-            animator.SetBool(isIdle, false);
+            animator.SetBool(isIdle, points.Count == 0);
 
             if (points.Count > 0)
             {
