@@ -60,7 +60,7 @@ public class Bat : MonoBehaviour
     {
         Renderer r = Area.gameObject.GetComponent<SpriteRenderer>();
         SpriteRenderer s = gameObject.GetComponent<SpriteRenderer>();
-        Vector3 realSize = new Vector3(s.sprite.rect.width / s.sprite.pixelsPerUnit, s.sprite.rect.width / s.sprite.pixelsPerUnit, 0);
+        Vector3 realSize = new Vector3(s.sprite.rect.width / s.sprite.pixelsPerUnit, s.sprite.rect.height / s.sprite.pixelsPerUnit, 0);
 
         Vector3 topRight = r.bounds.max - realSize / 2;
         Vector3 bottomLeft = r.bounds.min + realSize / 2;
@@ -86,7 +86,10 @@ public class Bat : MonoBehaviour
                 pos.z = pos.z - Camera.main.transform.position.z;
                 pos = Camera.main.ScreenToWorldPoint(pos);
                 pos.z = transform.position.z;
-                Bounds.Contains(pos);
+                if (Bounds.Contains(pos))
+                {
+                    break;
+                }
             }
 
             // A touch outside this bat's half keeps the bat where it is instead of dragging it
