@@ -190,6 +190,7 @@ public class AirHockeyController : MonoBehaviour
             {
                 Destroy(Bats[i].gameObject);
             }
+            AIBats.Clear();
         }
         //deletes previous puck if it exists
         if (Puck != null)

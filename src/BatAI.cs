@@ -61,7 +61,7 @@ public class BatAI : MonoBehaviour
     {
         Bat[] bats = mController.Bats;
 
-        if (bats[0] == this)
+        if (bats[0] == mSelf)
             mEnemy = bats[1];
         else
             mEnemy = bats[0];
@@ -148,7 +148,7 @@ public class BatAI : MonoBehaviour
     private void DebugLines()
     {
         Debug.DrawLine(transform.position, TargetPosition, Color.red);
-        Vector3 _pos = TargetPosition = TargetPosition / (1f - CurrentDifficulty.WonderWeight) - (Wander * CurrentDifficulty.WonderWeight);
+        Vector3 _pos = (TargetPosition - (Wander * CurrentDifficulty.WonderWeight)) / (1f - CurrentDifficulty.WonderWeight);
         Debug.DrawLine(transform.position, _pos, Color.cyan);
         Debug.DrawLine(transform.position, CurrentPosition, Color.black);
         Debug.DrawLine(Vector3.zero, Wander, Color.yellow);
