@@ -103,6 +103,7 @@ public class CameraShaker : MonoBehaviour
 
     void OnDisable()
     {
+        controller.BatsSpawnedEvent -= ControllerBatsSpawnedEvent;
         controller.PlayerScoredEvent -= ControllerPlayerScoredEvent;
         controller.PlayerWonEvent -= ControllerPlayerWonEvent;
 
