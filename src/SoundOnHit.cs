@@ -53,6 +53,8 @@ public class SoundOnHit : MonoBehaviour
         if (mCooling == 0)
         {
             mAudio.PlayOneShot(Clip);
+            mCooling = Cooldown;
+            StartCoroutine(ResetCooldown());
         }
     }
 
@@ -61,6 +63,8 @@ public class SoundOnHit : MonoBehaviour
         if (mCooling == 0)
         {
             mAudio.PlayOneShot(Clip);
+            mCooling = Cooldown;
+            StartCoroutine(ResetCooldown());
         }
     }
 }

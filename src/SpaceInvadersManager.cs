@@ -85,7 +85,7 @@ public class SpaceInvadersManager : MonoBehaviour
     {
         foreach (var bullet in FindObjectsOfType<SpaceInvadersBullet>())
         {
-            Destroy(bullet);
+            Destroy(bullet.gameObject);
         }
     }
 

@@ -17,7 +17,7 @@ namespace Utils
         {
             // A zero-length _a normalizes to the zero vector, so the result is then zero.
             Vector2 unitVector = _a.normalized;
-            return (Vector2.Dot(unitVector, _b) / unitVector.magnitude) * unitVector;
+            return Vector2.Dot(unitVector, _b) * unitVector;
         }
 
         //获得向量之前两点之间的距离
