@@ -430,8 +430,6 @@ public class ArcadeTests : World
         Engine.Frame();
         Assert.Equal(new Vector3(4, 0, 0), follow.transform.position);
         Assert.True(label.transform.forward == -Vector3.forward);
-        var errors = new List<string>();
-        Application.logMessageReceived += (message, _, type) => { if (type == LogType.Exception) errors.Add(message); };
         Object.Destroy(follow.gameObject);
         Engine.Frame();
         With<CameraPointOfInterest>(At("C", new GameObject("Lone"), 0, 0));

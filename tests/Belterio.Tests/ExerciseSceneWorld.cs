@@ -15,16 +15,11 @@ using Object = UnityEngine.Object;
 public abstract class ExerciseSceneWorld : World
 {
     static readonly Assembly game = typeof(AudioManager).Assembly;
-    protected readonly List<string> errors = new();
     protected readonly Sprite miss = Spr("miss");
     protected Animator victory;
     protected TextMeshProUGUI victoryText;
     protected Image token;
     protected AudioSource theme, spelling;
-
-    protected ExerciseSceneWorld() => Application.logMessageReceived += OnLog;
-    void OnLog(string message, string stack, LogType type) { if (type == LogType.Exception) errors.Add(message); }
-    public override void Dispose() { Application.logMessageReceived -= OnLog; base.Dispose(); }
 
     /// <summary>The scene's managers and panels, the current session's exercise being a challenging one with 3 tokens.</summary>
     protected void Scene()

@@ -17,17 +17,23 @@ public abstract class World : IDisposable
 {
     protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "belterio-tests", Guid.NewGuid().ToString("N"));
     GameServer.Server server;
+    /// <summary>The exceptions the engine logged during the test.</summary>
+    protected readonly List<string> errors = new();
 
     protected World()
     {
         Engine.Reset();
         ResetGameStatics();
+        Application.logMessageReceived += OnLog;
         Directory.CreateDirectory(dataPath);
         Application.persistentDataPath = dataPath;
     }
 
+    void OnLog(string message, string stack, LogType type) { if (type == LogType.Exception) errors.Add(message); }
+
     public virtual void Dispose()
     {
+        Application.logMessageReceived -= OnLog;
         server?.Stop();
         Engine.Reset();
         try { Directory.Delete(dataPath, true); } catch (IOException) { }
