@@ -71,8 +71,9 @@ public class fgCSVReader
 					line.Add(cur.ToString());
 					cur.Length = 0;
 					// A comma just closes the field; a final comma leaves the record to the end
-					// below, which adds its trailing empty field.
-					if (c != '\n') break;
+					// below, which adds its trailing empty field. A newline, or a closing quote as
+					// the final character, ends the record here.
+					if (c == ',') break;
 					line_reader(line_index++, line);
 					line.Clear();
 					break;

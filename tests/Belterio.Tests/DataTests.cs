@@ -8,8 +8,10 @@ public class DataTests : World
     public void CsvReaderCallsBackOncePerRecordWithQuotedFields()
     {
         var lines = new List<string>();
-        fgCSVReader.LoadFromString("a,\"b,\"\"c\"\"\"\r\n1,2\n", (i, fields) => lines.Add(i + ":" + string.Join("|", fields)));
-        Assert.Equal(new[] { "0:a|b,\"c\"", "1:1|2" }, lines);
+        fgCSVReader.ReadLineDelegate read = (i, fields) => lines.Add(i + ":" + string.Join("|", fields));
+        fgCSVReader.LoadFromString("a,\"b,\"\"c\"\"\"\r\n1,2\n", read);
+        fgCSVReader.LoadFromString("L1U1,add\nL1U2,\"sub, tract\"", read);
+        Assert.Equal(new[] { "0:a|b,\"c\"", "1:1|2", "0:L1U1|add", "1:L1U2|sub, tract" }, lines);
     }
 
     [Fact] // J10
