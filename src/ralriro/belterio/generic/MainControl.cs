@@ -49,9 +49,9 @@ namespace ralriro.belterio.generic
             }
         }
 
-        private void onAnswer(bool obj)
+        private void onAnswer(bool correct)
         {
-            if (obj)
+            if (correct)
             {
                 rightSFX.Play();
             }
