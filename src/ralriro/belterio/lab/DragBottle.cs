@@ -48,23 +48,23 @@ namespace ralriro.belterio.lab {
             if (RectTransformUtility.ScreenPointToWorldPointInRectangle(playArea, eventData.position, camera, out mpos)) {
                 _transform.position = mpos;
             }
-            foreach (var hovereed in eventData.hovered) {
-                if (hovereed.TryGetComponent<DropBottle>(out var bottle)) {
+            foreach (var hoveredObject in eventData.hovered) {
+                if (hoveredObject.TryGetComponent<DropBottle>(out var bottle)) {
                     dragged?.Invoke(bottle);
                 }
             }
         }
 
         public void OnEndDrag(UnityEngine.EventSystems.PointerEventData eventData) {
-            DropBottle nbottle = null;
+            DropBottle target = null;
             // The last unfinished bottle under the pointer wins; dragEnd gets null when the drop
             // hits none.
-            foreach (var hovereed in eventData.hovered) {
-                if (hovereed.TryGetComponent<DropBottle>(out var bottle) && !bottle.complete) {
-                    nbottle = bottle;
+            foreach (var hoveredObject in eventData.hovered) {
+                if (hoveredObject.TryGetComponent<DropBottle>(out var bottle) && !bottle.complete) {
+                    target = bottle;
                 }
             }
-            dragEnd?.Invoke(this, nbottle);
+            dragEnd?.Invoke(this, target);
             particles.SetActive(false);
             transform.position = _start;
             group.blocksRaycasts = true;

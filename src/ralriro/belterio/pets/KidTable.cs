@@ -56,8 +56,8 @@ namespace ralriro.belterio.pets {
         public void OnDrag(UnityEngine.EventSystems.PointerEventData eventData) {
             line.Points[1] = eventData.position;
             line.SetAllDirty();
-            foreach (var hovereed in eventData.hovered) {
-                if (hovereed.TryGetComponent<PetRobot>(out var pet)) {
+            foreach (var hoveredObject in eventData.hovered) {
+                if (hoveredObject.TryGetComponent<PetRobot>(out var pet)) {
                     dragged?.Invoke(pet);
                 }
             }
@@ -69,8 +69,8 @@ namespace ralriro.belterio.pets {
         /// </summary>
         public void OnEndDrag(UnityEngine.EventSystems.PointerEventData eventData) {
             group.blocksRaycasts = true;
-            foreach (var hovereed in eventData.hovered) {
-                if (hovereed.TryGetComponent<PetRobot>(out var pet) && !pet.complete) {
+            foreach (var hoveredObject in eventData.hovered) {
+                if (hoveredObject.TryGetComponent<PetRobot>(out var pet) && !pet.complete) {
                     dragEnd?.Invoke(this, pet);
                     line.Points[1] = RectTransformUtility.WorldToScreenPoint(camera, pet.transform.position);
                     return;
