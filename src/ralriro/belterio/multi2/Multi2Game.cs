@@ -120,34 +120,34 @@ namespace ralriro.belterio.multi2 {
             }
         }
 
-        void AnswerAnimation(Multi2Bubble targetButtle) {
+        void AnswerAnimation(Multi2Bubble targetBubble) {
             int l = bubbles.Length;
             for (int i = 0; i < l; i++) {
-                if (bubbles[i] != targetButtle) {
+                if (bubbles[i] != targetBubble) {
                     bubbles[i].Hide();
                 }
             }
-            targetButtle.Burst(true);
+            targetBubble.Burst(true);
             correct.gameObject.SetActive(true);
-            correct.text = targetButtle.answer;
+            correct.text = targetBubble.answer;
             var correctRect = correct.transform as RectTransform;
-            correctRect.anchoredPosition = targetButtle.rectTransform.anchoredPosition;
+            correctRect.anchoredPosition = targetBubble.rectTransform.anchoredPosition;
             star.transform.localScale = Vector3.one;
 
             // Steps run in order: sub to the bubble after 0.5 s, the letter flies into the word
             // after 0.3 s, then the star after 1 s.
-            var s = DOTween.Sequence();
+            var sequence = DOTween.Sequence();
 
-            s.Append(sub.DOAnchorPos(targetButtle.rectTransform.anchoredPosition, .6f).SetDelay(.5f));
+            sequence.Append(sub.DOAnchorPos(targetBubble.rectTransform.anchoredPosition, .6f).SetDelay(.5f));
 
-            s.Append(correctRect.DOMove(letters.transform.position, .3f)
+            sequence.Append(correctRect.DOMove(letters.transform.position, .3f)
                     .OnComplete(() => {
                             correct.gameObject.SetActive(false);
                             letters.text = _question.correct;
                         })
                     .SetDelay(.3f));
 
-            s.Append(star.DOScale(0, 1.5f)
+            sequence.Append(star.DOScale(0, 1.5f)
                     .OnStart(() => {
                             onAnswer?.Invoke(true);
                             iconContainer.gameObject.SetActive(false);

@@ -109,20 +109,20 @@ namespace ralriro.belterio.test
 			}
 		}
 
-		private void AnswerAnimation(ETBubble targetButtle)
+		private void AnswerAnimation(ETBubble targetBubble)
 		{
 			for (int i = 0, c = bubbles.Length; i < c; i++)
 			{
-				if (bubbles[i] != targetButtle)
+				if (bubbles[i] != targetBubble)
 				{
 					bubbles[i].Hide();
 				}
 			}
 
-			targetButtle.Burst(true);
+			targetBubble.Burst(true);
 
 			correct.gameObject.SetActive(true);
-			correct.text = targetButtle.answer;
+			correct.text = targetBubble.answer;
 			// Swaps the gapped word, such as "P_N", for the full word "PAN".
 			letters.text = _question.correct;
 		}
