@@ -22,12 +22,12 @@ namespace ralriro.belterio.ui
 		{
 			// Mission 0 has no badge panel; other IDs index missionBadges directly, so the list
 			// must hold an entry at every mission ID.
-			int so = MissionManager.instance.data.currentMissionID;
-			if (so == 0) { return; }
+			int missionID = MissionManager.instance.data.currentMissionID;
+			if (missionID == 0) { return; }
 			else
 			{
 				// The assignment ID must be inside that mission's sprite list.
-				badgeImage.sprite = missionBadges[so].badgeSprites[MissionManager.instance.data.currentAssignmentID];
+				badgeImage.sprite = missionBadges[missionID].badgeSprites[MissionManager.instance.data.currentAssignmentID];
 				bottomPanel.SetActive(true);
 			}
 		}
