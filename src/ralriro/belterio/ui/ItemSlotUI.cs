@@ -37,11 +37,11 @@ namespace ralriro.belterio.ui {
                 itemName.gameObject.SetActive(true);
 
                 // A count is shown only for stacks above one; a single item shows its name alone.
-                bool condition = item.amount > 1;
-                if(condition) {
+                bool isStack = item.amount > 1;
+                if(isStack) {
                     stackText.text = item.amount.ToString();
                 }
-                stackText.gameObject.SetActive(condition);
+                stackText.gameObject.SetActive(isStack);
             } else {
 
                 // Empty slots show the assigned placeholder sprite and hide both texts.
