@@ -133,8 +133,8 @@ namespace ralriro.belterio.ui {
 
         public void Toggle(out bool newState) {
             // Expects the first child to be the panel whose active state means open or closed.
-            GameObject canvasGroup = transform.GetChild(0).gameObject;
-            canvasGroup.SetActive(newState = !canvasGroup.activeSelf);
+            GameObject panel = transform.GetChild(0).gameObject;
+            panel.SetActive(newState = !panel.activeSelf);
         }
     }
 }
