@@ -220,9 +220,9 @@ namespace ralriro.belterio.player
 		{
 			// Mask of every layer except the character layers, so the ground ray never hits the
 			// player itself or other characters.
-			int layer = ~((1 << LayerManager.Character) | (1 << LayerManager.SubCharacter));
+			int layerMask = ~((1 << LayerManager.Character) | (1 << LayerManager.SubCharacter));
 
-			isGrounded = Physics.Raycast(transform.position, Vector3.down, out RaycastHit hit, 0.1f, layer, QueryTriggerInteraction.Ignore);
+			isGrounded = Physics.Raycast(transform.position, Vector3.down, out RaycastHit hit, 0.1f, layerMask, QueryTriggerInteraction.Ignore);
 			
 			if (!jetpack.isEnabled)
 			{
