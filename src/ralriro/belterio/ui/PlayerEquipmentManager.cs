@@ -48,7 +48,7 @@ namespace ralriro.belterio.ui {
                 PerGenderAppearance appearance = visuals.genderID == 0 ? maleAppearance : femaleAppearance;
 
                 //enable accessories'n stuff
-                bool isBaldAccessory = (bool)appearance.Accessories[visuals.accessoriesID].GetComponent<HatAccessory>();
+                bool isBaldAccessory = appearance.Accessories[visuals.accessoriesID].GetComponent<HatAccessory>();
 
                 //disable all options
                 DisableHair();
