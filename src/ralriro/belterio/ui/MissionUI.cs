@@ -69,7 +69,7 @@ namespace ralriro.belterio.ui
                     {
                         // empty missions, filler
                         var slot = Instantiate(MissionUI.instance.missionSlotPrefab, MissionUI.instance.missionsParent);
-                        slot.Title.text = missionIndex.ToString();;
+                        slot.Title.text = missionIndex.ToString();
                         slot.GetComponent<Button>().interactable = false;
                         continue;
                     }
