@@ -48,7 +48,7 @@ namespace ralriro.belterio.player
             SceneManager.activeSceneChanged += OnActiveSceneChanged;
         }
 
-        private void OnActiveSceneChanged(Scene s1, Scene s2) => rotating = false;
+        private void OnActiveSceneChanged(Scene previous, Scene next) => rotating = false;
 
         private void OnDestroy()
         {
