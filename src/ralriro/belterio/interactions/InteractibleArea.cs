@@ -49,9 +49,9 @@ namespace ralriro.belterio.interactions
             // Counts interactions, not distinct objects: interacting with the same object twice
             // also advances the count.
             var interactionCounter = 0;
-            foreach (var d in objects)
+            foreach (var collectible in objects)
             {
-                d.OnInteract += () =>
+                collectible.OnInteract += () =>
                 {
                     interactionCounter++;
                     // With three objects the signal fires on the third interaction and the area
