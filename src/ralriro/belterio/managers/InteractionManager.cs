@@ -47,10 +47,10 @@ namespace ralriro.belterio.managers
         {
             Vector3 playerPos = PlayerController.instance.transform.position;
             return FindObjectsOfType<MonoBehaviour>().OfType<IInteractible>()
-                .Select(x => (x, dist: Vector3.SqrMagnitude(x.transform.position - playerPos)))
-                .Where(x => x.dist <= interactRange * interactRange && x.x.CanInteract)
+                .Select(x => (interactible: x, dist: Vector3.SqrMagnitude(x.transform.position - playerPos)))
+                .Where(x => x.dist <= interactRange * interactRange && x.interactible.CanInteract)
                 .OrderBy(x => x.dist)
-                .Select(x => x.x)
+                .Select(x => x.interactible)
                 .FirstOrDefault();
         }
 
