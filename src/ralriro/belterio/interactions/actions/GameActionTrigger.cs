@@ -32,9 +32,9 @@ namespace ralriro.belterio.interactions.actions
             SignalControl.GameSignal.RemoveListener(InvokeActionIfKeyMatches);
         }
 
-        void InvokeActionIfKeyMatches(string s)
+        void InvokeActionIfKeyMatches(string signal)
         {
-            if (s == ActionKey)
+            if (signal == ActionKey)
                 Action.Invoke();
         }
     }
