@@ -199,8 +199,8 @@ namespace ralriro.belterio.generic {
                 } else {
                     // An unknown icon name stops the whole load, since the exception escapes
                     // Awake.
-                    if (Enum.TryParse<ExerciseIcon>(line[3], out var res)) {
-                        data = new() { title = line[1], scene = line[2], icon = res };
+                    if (Enum.TryParse<ExerciseIcon>(line[3], out var exerciseIcon)) {
+                        data = new() { title = line[1], scene = line[2], icon = exerciseIcon };
                     } else {
                         throw new Exception($"Error reading line {line[3]}");
                     }
