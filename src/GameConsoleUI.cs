@@ -86,14 +86,14 @@ public class GameConsoleUI : BaseHUDElement
 
         // Progress through the unit as a fraction; for example, session 2 of 8 gives 0.25 and a
         // scroll value of 0.75.
-        var selectedSessionID = ((float) Singleton<ExerciseManager>.instance.data.currentSessionID) /
-                                Singleton<ExerciseManager>.instance.levels[selectedLevelID].units[unitID].sessions
-                                    .Count;
+        var sessionProgress = ((float) Singleton<ExerciseManager>.instance.data.currentSessionID) /
+                              Singleton<ExerciseManager>.instance.levels[selectedLevelID].units[unitID].sessions
+                                  .Count;
 
         // Waits a frame so the layout of newly created slots is done before the scrollbar is set.
         CoroutineStarter.RunNextFrame(() =>
         {
-            this.GetComponentInChildren<Scrollbar>(true).value = 1 - selectedSessionID;
+            this.GetComponentInChildren<Scrollbar>(true).value = 1 - sessionProgress;
         });
     }
 
