@@ -49,12 +49,6 @@ public class ColoringExercise : MonoBehaviour
         currentColor = clickedColor;
         clickedColor.anim.SetBool("RunScale", true);
         clickedColor.btn.interactable = false;
-
-
-
-        currentColor = clickedColor;
-        clickedColor.anim.SetBool("RunScale", true);
-        clickedColor.btn.interactable = false;
     }
 
     void OnDropObjectButtonClicked(UnityEngine.UI.Button btn)
