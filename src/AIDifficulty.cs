@@ -52,11 +52,11 @@ public class AIDifficulty : MonoBehaviour
     /// <summary>
     /// Returns null when no setting is configured for the level; callers must handle that.
     /// </summary>
-    public DifficultySetting GetDifficultySetting(DifficultyLevel _name)
+    public DifficultySetting GetDifficultySetting(DifficultyLevel _level)
     {
-        if (SettingsLookup.ContainsKey(_name))
+        if (SettingsLookup.ContainsKey(_level))
         {
-            return SettingsLookup[_name];
+            return SettingsLookup[_level];
         }
 
         return null;

@@ -225,24 +225,24 @@ public class AirHockeyController : MonoBehaviour
     /// level is stored for bats built by a later Init and applied now to any AI bats that already
     /// exist.
     /// </summary>
-    public bool SetAIDifficulty(DifficultyLevel _name)
+    public bool SetAIDifficulty(DifficultyLevel _level)
     {
-        DifficultySetting setting = AIDifficulty.GetDifficultySetting(_name);     
+        DifficultySetting setting = AIDifficulty.GetDifficultySetting(_level);     
 
         if (setting == null)
         {
             return false;
         }
 
-        CurrentSettings.Player1AISetting = _name;
+        CurrentSettings.Player1AISetting = _level;
 
-        CurrentSettings.Player2AISetting = _name;
+        CurrentSettings.Player2AISetting = _level;
 
         if (AIBats.Count > 0)
         {
             for (int i = 0; i < AIBats.Count; i++)
             {
-                AIBats[i].CurrentDifficulty = AIDifficulty.GetDifficultySetting(_name);
+                AIBats[i].CurrentDifficulty = AIDifficulty.GetDifficultySetting(_level);
             }
         }
 
@@ -324,14 +324,14 @@ public class AirHockeyController : MonoBehaviour
         }
     }
 
-    void MakeAIPlayer(Bat _bat, DifficultyLevel _AISettingName)
+    void MakeAIPlayer(Bat _bat, DifficultyLevel _level)
     {
         BatAI aI = _bat.gameObject.AddComponent<BatAI>();
         _bat.IsAI = true;
         aI.AIEnabled = true;
         aI.mController = this;
 
-        aI.CurrentDifficulty = AIDifficulty.GetDifficultySetting(_AISettingName);
+        aI.CurrentDifficulty = AIDifficulty.GetDifficultySetting(_level);
 
         AIBats.Add(aI);
         aI.Init();
