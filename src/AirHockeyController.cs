@@ -175,7 +175,7 @@ public class AirHockeyController : MonoBehaviour
 
         foreach (var _goal in Goals)
         {
-            _goal.GoalScoredEvent += PlayerGoal1GoalScoredEvent;
+            _goal.GoalScoredEvent += OnGoalScored;
         }
     }
 
@@ -214,7 +214,7 @@ public class AirHockeyController : MonoBehaviour
         // CheckValues failed in OnEnable.
         foreach (var _goal in Goals)
         {
-            _goal.GoalScoredEvent -= PlayerGoal1GoalScoredEvent;
+            _goal.GoalScoredEvent -= OnGoalScored;
         }
     }
     #endregion
@@ -326,22 +326,22 @@ public class AirHockeyController : MonoBehaviour
 
     void MakeAIPlayer(Bat _bat, DifficultyLevel _level)
     {
-        BatAI aI = _bat.gameObject.AddComponent<BatAI>();
+        BatAI ai = _bat.gameObject.AddComponent<BatAI>();
         _bat.IsAI = true;
-        aI.AIEnabled = true;
-        aI.mController = this;
+        ai.AIEnabled = true;
+        ai.mController = this;
 
-        aI.CurrentDifficulty = AIDifficulty.GetDifficultySetting(_level);
+        ai.CurrentDifficulty = AIDifficulty.GetDifficultySetting(_level);
 
-        AIBats.Add(aI);
-        aI.Init();
+        AIBats.Add(ai);
+        ai.Init();
     }
 
     /// <summary>
     /// The goal owner is the side that conceded, so a goal in player one's net scores for player
     /// two.
     /// </summary>
-    void PlayerGoal1GoalScoredEvent(Player _goalOwner)
+    void OnGoalScored(Player _goalOwner)
     {
         void ScoredActions(int playerScore, Player opponent, AudioClip goalSFX)
         {
