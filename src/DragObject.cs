@@ -33,16 +33,16 @@ public class DragObject : CustomButton, IDragHandler, IBeginDragHandler, IEndDra
             AudioManager.instance.PlaySpellingClip(audioClip);
 
         //disable raycast target.
-        var things = GetComponentsInChildren<Graphic>();
+        var graphics = GetComponentsInChildren<Graphic>();
         // Turning off raycasts on this element's own graphics lets the pointer raycast reach the
         // drop targets beneath it, so they appear in eventData.hovered.
-        foreach (var thing in things)
+        foreach (var graphic in graphics)
         {
-            thing.raycastTarget = false;
+            graphic.raycastTarget = false;
         }
 
-        var findObject = FindObjectsOfType<DropObject>();
-        foreach (var drop in findObject)
+        var dropObjects = FindObjectsOfType<DropObject>();
+        foreach (var drop in dropObjects)
         {
             drop.isHighlighted = true;
         }
@@ -78,40 +78,40 @@ public class DragObject : CustomButton, IDragHandler, IBeginDragHandler, IEndDra
     public void OnEndDrag(PointerEventData eventData)
     {
         //disable highlight.
-        var findObject = FindObjectsOfType<DropObject>();
-        foreach (var drop in findObject)
+        var dropObjects = FindObjectsOfType<DropObject>();
+        foreach (var drop in dropObjects)
         {
             drop.isHighlighted = false;
         }
 
         //put the hovering object.
-        DropObject detect = null;
+        DropObject hoveredDrop = null;
         // If several targets are hovered, the last one wins; with none, dragEnd receives null.
         foreach (var hover in eventData.hovered)
         {
             var drop = hover.GetComponent<DropObject>();
             if (drop != null)
             {
-                detect = drop;
+                hoveredDrop = drop;
             }
         }
 
-        if (detect != null)
+        if (hoveredDrop != null)
         {
-            detect.anim.SetTrigger("Normal");
+            hoveredDrop.anim.SetTrigger("Normal");
         }
 
         if (goBacktoStartPosition)
             rectTransform.DOMove(initPos, 0.3f);
 
         //able raycast target.
-        var things = GetComponentsInChildren<Graphic>();
-        foreach (var thing in things)
+        var graphics = GetComponentsInChildren<Graphic>();
+        foreach (var graphic in graphics)
         {
-            thing.raycastTarget = true;
+            graphic.raycastTarget = true;
         }
 
         //invoke end.
-        dragEnd?.Invoke(this, detect);
+        dragEnd?.Invoke(this, hoveredDrop);
     }
 }
