@@ -152,7 +152,7 @@ public class JetpackUI : MonoBehaviour
 
     public void ToggleJetpackUI(bool isActive)
     {
-        void DisableObjects(GameObject[] gameObjects)
+        void SetObjectsActive(GameObject[] gameObjects)
         {
             foreach (var go in gameObjects)
             {
@@ -163,7 +163,7 @@ public class JetpackUI : MonoBehaviour
         // Buttons stay hidden until the jetpack is unlocked, whatever the caller passes.
         isActive = isActive && isJetpackUnlocked;
         
-        DisableObjects(new[]
+        SetObjectsActive(new[]
         {
             upButton.gameObject, downButton.gameObject, jetpackButton.gameObject
         });
