@@ -30,7 +30,7 @@ public static class ExerciseSceneLoader
     /// <summary>
     /// Set only when LoadCatalog succeeds. LoadScene and GetAddressablesByGroup need it first.
     /// </summary>
-    private static IResourceLocator handler;
+    private static IResourceLocator locator;
     private static string currentExerciseID;
     static GameSettingsSO gameSettings;
 
@@ -98,7 +98,7 @@ public static class ExerciseSceneLoader
         Addressables.LoadContentCatalogAsync(path).Completed += (handle) =>
         {
             // A failed load keeps the previous locator.
-            if (handle.Status == AsyncOperationStatus.Succeeded) handler = handle.Result;
+            if (handle.Status == AsyncOperationStatus.Succeeded) locator = handle.Result;
             callback?.Invoke();
         };
     }
@@ -123,7 +123,7 @@ public static class ExerciseSceneLoader
     public static void LoadScene(string sceneName, Action callback = null)
     {
         // Locate the Scene's Internal ID
-        handler.Locate(sceneName, typeof(SceneInstance), out var locations);
+        locator.Locate(sceneName, typeof(SceneInstance), out var locations);
 
         // Load the Scene using its Internal ID Location
         Addressables.LoadSceneAsync(locations[0], LoadSceneMode.Additive, true, 100).Completed += (handle) =>
@@ -166,7 +166,7 @@ public static class ExerciseSceneLoader
     public static void ClearCache()
     {
         AddressablesRuntimeProperties.ClearCachedPropertyValues();
-        // Removes all registered locators. handler still points at the old one until LoadCatalog
+        // Removes all registered locators. locator still points at the old one until LoadCatalog
         // runs again.
         Addressables.ClearResourceLocators();
     }
@@ -181,9 +181,9 @@ public static class ExerciseSceneLoader
         // "Intro" to group "Fractions". Paths containing "unit 3" (any case) are skipped.
         Dictionary<string, List<string>> group = new Dictionary<string, List<string>>();
 
-        foreach (var key in handler.Keys)
+        foreach (var key in locator.Keys)
         {
-            if (handler.Locate(key, typeof(SceneInstance), out var scenesLocations) && scenesLocations[0].ToString().Contains(".unity") && scenesLocations[0].ToString().Contains("/") && !scenesLocations[0].ToString().ToLower().Contains("unit 3"))
+            if (locator.Locate(key, typeof(SceneInstance), out var scenesLocations) && scenesLocations[0].ToString().Contains(".unity") && scenesLocations[0].ToString().Contains("/") && !scenesLocations[0].ToString().ToLower().Contains("unit 3"))
             {
                 string[] splited = scenesLocations[0].ToString().Split('/');
                 string groupName = splited.Last(x => !x.Contains(".unity") && Char.IsUpper(x[0]));
