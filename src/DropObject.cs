@@ -19,8 +19,8 @@ public class DropObject : CustomButton
         if(star==null)
             yield return null;
 
-        Vector3 value1 = new Vector3(0,0,-7);
-        Vector3 value2 = new Vector3(0,0,7);
+        Vector3 firstTilt = new Vector3(0,0,-7);
+        Vector3 secondTilt = new Vector3(0,0,7);
 
         // Every 5 to 10 seconds the star tilts to -7, then to 7, then back to 0 degrees, over 0.7
         // seconds in total. The loop ends only when the coroutine stops.
@@ -30,9 +30,9 @@ public class DropObject : CustomButton
 
                 yield return new WaitForSeconds(delay);
 
-                star.transform.DORotate(value1, 0.2f).OnComplete(() =>
+                star.transform.DORotate(firstTilt, 0.2f).OnComplete(() =>
                 {
-                    star.transform.DORotate(value2, 0.2f).OnComplete(() =>
+                    star.transform.DORotate(secondTilt, 0.2f).OnComplete(() =>
                     {
                         star.transform.DORotate(Vector3.zero, 0.3f);
 
