@@ -82,8 +82,8 @@ public class PlayerProgressUI : BaseHUDElement
         this.missionText.SetText($"{info.popupInfo.Title}: {info.popupInfo.Message}");
 
         cachedID = Singleton<ExerciseManager>.instance.CurrentIndex;
-        var lastUnitMissionCount = 0;
-        var completedMissionCount = 0;
+        var totalExerciseCount = 0;
+        var completedExerciseCount = 0;
         
         var units = Singleton<ExerciseManager>.instance.levels[missionIndex].units;
         var totalUnitAssignmentPercent = 0f;
@@ -93,8 +93,8 @@ public class PlayerProgressUI : BaseHUDElement
         {
             var unit = units[i];
 
-            var completedUnits = 0;
-            var lastUnitMissions = 0;
+            var unitCompleted = 0;
+            var unitExercises = 0;
             for (int j = 0; j < unit.sessions.Count; j++)
             {
                 var session = unit.sessions[j];
@@ -107,24 +107,24 @@ public class PlayerProgressUI : BaseHUDElement
                     }
                     
                     if (Singleton<ExerciseManager>.instance.isCompleted((missionIndex, i, j, k)))
-                        completedUnits++;
-                    lastUnitMissions++;
+                        unitCompleted++;
+                    unitExercises++;
                 }
             }
 
-            lastUnitMissionCount += lastUnitMissions;
-            completedMissionCount += completedUnits;
+            totalExerciseCount += unitExercises;
+            completedExerciseCount += unitCompleted;
             
             // A unit with no counted exercises (only videos, or no sessions) is left out, like the videos.
-            if (lastUnitMissions == 0) continue;
+            if (unitExercises == 0) continue;
             countedUnits++;
-            var summaryAssignmentPercent = (float)completedUnits / (float)lastUnitMissions;
+            var summaryAssignmentPercent = (float)unitCompleted / unitExercises;
             
             // Each counted unit has equal weight; for example, two units at 50% and 100% give 0.75.
             totalUnitAssignmentPercent += summaryAssignmentPercent;
         }
 
-        starsText.SetText($"{completedMissionCount}/{lastUnitMissionCount}");
+        starsText.SetText($"{completedExerciseCount}/{totalExerciseCount}");
         // The bar is scaled by 1.1, so it fills completely before every exercise is done.
         this.assignmentBar.fillAmount = 1.1f * totalUnitAssignmentPercent / Mathf.Max(1, countedUnits);
     }
