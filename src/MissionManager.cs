@@ -209,13 +209,13 @@ public class MissionManager : MonoBehaviour
 
             case EnterLocationNode enterLocationNode:
 
-                ralriro.belterio.managers.LocationManager.onSceneChangeComplete += EnterLocation;
+                LocationManager.onSceneChangeComplete += EnterLocation;
 
                 void EnterLocation()
                 {
-                    if (ralriro.belterio.managers.LocationManager.currentLocation != enterLocationNode.location) return;
+                    if (LocationManager.currentLocation != enterLocationNode.location) return;
                     onComplete();
-                    ralriro.belterio.managers.LocationManager.onSceneChangeComplete -= EnterLocation;
+                    LocationManager.onSceneChangeComplete -= EnterLocation;
                 }
 
                 nextTargetInteractionInfo = (new CustomLocationTarget(enterLocationNode.location), null);
