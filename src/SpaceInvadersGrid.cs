@@ -85,10 +85,10 @@ public class SpaceInvadersGrid : MonoBehaviour
         {
             // Example: 11 columns with offset 0.8 span 8.0 units, so the block shifts left by 4.0
             // to be centred.
-            float vOffset = offset * (grid.y - 1); // we apply an offset factor based on grid size
-            float hOffset = offset * (grid.x - 1);
+            float hOffset = offset * (grid.y - 1); // we apply an offset factor based on grid size
+            float vOffset = offset * (grid.x - 1);
 
-            return new Vector3(-vOffset / 2, -hOffset / 2 + transform.localPosition.y, transform.position.z);
+            return new Vector3(-hOffset / 2, -vOffset / 2 + transform.localPosition.y, transform.position.z);
         }
 
         for (int i = 0; i < grid.x; i++)
@@ -100,11 +100,11 @@ public class SpaceInvadersGrid : MonoBehaviour
                 Vector3 pos = currPos;
                 pos.x += j * offset;
 
-                var obj = Instantiate(invader, pos + CalculateCenter(), Quaternion.identity, this.transform);
+                var newInvader = Instantiate(invader, pos + CalculateCenter(), Quaternion.identity, this.transform);
                 // Sprites are picked by row index, so invaderSprites needs at least as many
                 // entries as grid.x.
-                obj.Init(invaderSprites[i]);
-                invaders.Add(obj);
+                newInvader.Init(invaderSprites[i]);
+                invaders.Add(newInvader);
             }
         }
     }
