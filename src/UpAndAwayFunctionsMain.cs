@@ -219,11 +219,11 @@ public class UpAndAwayFunctionsMain : MonoBehaviour
         // max 3 gives gaps between 1 and 3 seconds.
         if (t >= nextT)
         {
-            int index = Random.Range(0, balloonsClone.Count);
-            int index2 = Random.Range(0, positions.Count);
+            int balloonIndex = Random.Range(0, balloonsClone.Count);
+            int positionIndex = Random.Range(0, positions.Count);
 
-            BalloonButton balloon = balloonsClone[index];
-            balloon.transform.position = positions[index2].position;
+            BalloonButton balloon = balloonsClone[balloonIndex];
+            balloon.transform.position = positions[positionIndex].position;
 
             activeBalloons.Add(balloon);
             balloonsClone.Remove(balloon);

@@ -130,15 +130,15 @@ public class UpAndAwayUnit2Functions : UpAndAwayFunctionsMain
 
         if (t >= nextT)
         {
-            int index = Random.Range(0, balloonsClone.Count);
-            int index2 = Random.Range(0, positionsClone.Count);
+            int balloonIndex = Random.Range(0, balloonsClone.Count);
+            int positionIndex = Random.Range(0, positionsClone.Count);
 
-            BalloonButton balloon = balloonsClone[index];
-            balloon.transform.position = positionsClone[index2].position;
+            BalloonButton balloon = balloonsClone[balloonIndex];
+            balloon.transform.position = positionsClone[positionIndex].position;
 
             // Removing the used position requires positions.Count to be at least the number of
             // balloons spawned per round.
-            positionsClone.Remove(positionsClone[index2]);
+            positionsClone.Remove(positionsClone[positionIndex]);
 
             activeBalloons.Add(balloon);
             balloonsClone.Remove(balloon);
