@@ -33,27 +33,27 @@ public class dotButton : CustomButton, IBeginDragHandler, IDragHandler, IEndDrag
 
     public void OnDrag(PointerEventData eventData)
     {
-        dotButton dublet = null;
+        dotButton hoveredDot = null;
         // The last dotButton among the hovered objects wins; the result stays null when the
         // pointer is over no dot.
         foreach (var go in eventData.hovered)
         {
             if (go.GetComponent<dotButton>() is dotButton db && db != null)
-                dublet = db;
+                hoveredDot = db;
         }
 
-        onDragged?.Invoke(dublet);
+        onDragged?.Invoke(hoveredDot);
     }
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        dotButton dublet = null;
+        dotButton hoveredDot = null;
         foreach (var go in eventData.hovered)
         {
             if (go.GetComponent<dotButton>() is dotButton db && db != null)
-                dublet = db;
+                hoveredDot = db;
         }
 
-        onDragEnd?.Invoke(dublet);
+        onDragEnd?.Invoke(hoveredDot);
     }
 }
