@@ -24,11 +24,11 @@ public class RandomForce : MonoBehaviour
                 Random.Range(-ForceMax.y, ForceMax.y)));
         }
 
-        Rigidbody _b = GetComponent<Rigidbody>();
+        Rigidbody _body3D = GetComponent<Rigidbody>();
 
-        if (_b != null)
+        if (_body3D != null)
         {
-            _b.AddForce(new Vector3(Random.Range(-ForceMax.x, ForceMax.x),
+            _body3D.AddForce(new Vector3(Random.Range(-ForceMax.x, ForceMax.x),
                 Random.Range(-ForceMax.y, ForceMax.y),
                 Random.Range(-ForceMax.z, ForceMax.z)));
         }
