@@ -25,10 +25,8 @@ public class MissionEndingCutsceneHelper : MonoBehaviour {
                 // Return point is captured at completion time, before the 6 second delay and the
                 // location change.
                 locationBeforeTeleport = LocationManager.currentLocation;
-                Vector3 pos = player.position;
-                Quaternion rot = player.rotation;
-                posBeforeTeleport = pos;
-                rotBeforeTeleport = rot;
+                posBeforeTeleport = player.position;
+                rotBeforeTeleport = player.rotation;
 
                 if (mission == missions[1]) {
                     // Each later mission waits 6 seconds, then moves to its own location before
