@@ -90,10 +90,10 @@ public class SuperHeroesFunctions : MonoBehaviour
         currentTask = tasks[randomTaskIndex];
         // Values from 51 to 99 swap the choices, which is 49 of 100 cases, so the order is not
         // quite even.
-        var rand = Random.Range(0, 100) > 50 ? true : false;
+        var swapChoices = Random.Range(0, 100) > 50;
         // Task data must hold at least two sprites and two clips, since indices 0 and 1 are read.
-        SetChoices(0, rand ? 1 : 0);
-        SetChoices(1, rand ? 0 : 1);
+        SetChoices(0, swapChoices ? 1 : 0);
+        SetChoices(1, swapChoices ? 0 : 1);
         cloudText.text = currentTask.letter;
         cloudLetterButton.audioClip = currentTask.letterClip;
         yield return new WaitForSeconds(1);

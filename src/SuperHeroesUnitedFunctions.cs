@@ -82,10 +82,10 @@ public class SuperHeroesUnitedFunctions : MonoBehaviour
         currentTask = tasks[randomTaskIndex];
         // Values from 51 to 99 swap the two choices, so the order is slightly biased toward not
         // swapping.
-        var rand = UnityEngine.Random.Range(0, 100) > 50 ? true : false;
+        var swapChoices = UnityEngine.Random.Range(0, 100) > 50;
         // Every task needs at least two choice sprites and clips.
-        SetChoices(0, rand ? 1 : 0);
-        SetChoices(1, rand ? 0 : 1);
+        SetChoices(0, swapChoices ? 1 : 0);
+        SetChoices(1, swapChoices ? 0 : 1);
         cloudAudioButton.audioClip = currentTask.wordClip;
         yield return new WaitForSeconds(1);
 
