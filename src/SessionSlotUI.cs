@@ -19,9 +19,9 @@ public class SessionSlotUI : MonoBehaviour
     {
         var name = session.name;
         // If there is no "-", IndexOf returns -1 and the whole name is used.
-        var sessionNum = name.IndexOf("-", System.StringComparison.Ordinal);
+        var dashIndex = name.IndexOf("-", System.StringComparison.Ordinal);
         this.title.text = name
-            .Substring(sessionNum + 1)
+            .Substring(dashIndex + 1)
             .Replace("(review)", "")
             .Trim()
             .Replace("Session", "Session ");
