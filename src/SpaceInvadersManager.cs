@@ -26,7 +26,7 @@ public class SpaceInvadersManager : MonoBehaviour
         MinigamesEventManager.OnInvadersDeath += NewRound;
         MinigamesEventManager.OnPlayerDeath += EndGame;
         // Each invader death adds 10 points and each destroyed mystery ship adds 300.
-        MinigamesEventManager.OnInvaderDeath += (invader) => UpdateScore(invaderPoints); ;
+        MinigamesEventManager.OnInvaderDeath += (invader) => UpdateScore(invaderPoints);
         MinigamesEventManager.OnShipDestroyed += () =>  UpdateScore(mysteryShipPoints);
     }
 
