@@ -33,7 +33,6 @@ public class SetActiveInAnimator : MonoBehaviour
     /// </summary>
     public void GameObjectSetActive(int intValue)
     {
-        bool boolValue = (intValue != 0);
-        theGameObject.SetActive(boolValue);
+        theGameObject.SetActive(intValue != 0);
     }
 }
