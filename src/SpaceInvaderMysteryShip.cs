@@ -81,7 +81,7 @@ public class SpaceInvaderMysteryShip : MonoBehaviour
 
         // Values 51 to 99 pick the left side, 0 to 50 the right, so right is slightly more likely
         // (51 of 100).
-        initPos = transform.position = Random.Range(0,100) > 50 ? posLeft.position : posRight.position;
+        initPos = Random.Range(0,100) > 50 ? posLeft.position : posRight.position;
         transform.position = initPos;
     }
 
