@@ -44,7 +44,7 @@ public class ToggleablePanel : MonoBehaviour
 		StartCoroutine(BeginFade(hideTime, hideCurve));
 	}
 
-	IEnumerator BeginFade(float totalTime, AnimationCurve anim)
+	IEnumerator BeginFade(float totalTime, AnimationCurve curve)
 	{
 		float t = 0;
 		
@@ -54,7 +54,7 @@ public class ToggleablePanel : MonoBehaviour
 		{
 			t += Time.unscaledDeltaTime;
 			
-			_canvasGroup.alpha = anim.Evaluate(t / totalTime);
+			_canvasGroup.alpha = curve.Evaluate(t / totalTime);
 			// Clicks are accepted whenever any alpha is visible, not only at full opacity.
 			_canvasGroup.blocksRaycasts = _canvasGroup.alpha > 0.0f;
 			_canvasGroup.interactable   = _canvasGroup.alpha > 0.0f;
