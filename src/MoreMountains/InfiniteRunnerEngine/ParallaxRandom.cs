@@ -68,8 +68,7 @@ namespace MoreMountains.InfiniteRunnerEngine
 
 		private float RandomSpeed()
 		{
-			var random = Random.Range(ParallaxSpeedMin, ParallaxSpeedMax);
-			return random;
+			return Random.Range(ParallaxSpeedMin, ParallaxSpeedMax);
 		}
 	}
 }
